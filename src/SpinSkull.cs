@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class SpinSkull : MonoBehaviour 
+{
+	/// <summary>
+	/// Rotates a fixed 4 degrees per frame, so the spin speed depends on frame rate.
+	/// </summary>
+	void Update () 
+    {
+        transform.Rotate(Vector3.up * 4.0f);
+	}
+
+    void OnDisable()
+    {
+        // An all-zero quaternion is not a valid rotation.
+        transform.rotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+    }
+}
