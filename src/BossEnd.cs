@@ -26,7 +26,7 @@ public class BossEnd : MonoBehaviour
         starB = Singleton<Screens>.instance.starMode;
         randB = Singleton<Screens>.instance.randomMode;
         oldB = Singleton<Screens>.instance.oldTimey;
-        teldarenB = Singleton<Screens>.instance.teldarenMode;
+        teldarenB = Singleton<Screens>.instance.morinMode;
     }
 
     public void KeepUnlocks()
@@ -55,7 +55,7 @@ public class BossEnd : MonoBehaviour
         else if(teldarenB)
         {
             Singleton<Screens>.instance.mechMode = false;
-            Singleton<Screens>.instance.teldarenMode = true;
+            Singleton<Screens>.instance.morinMode = true;
         }
         else
         {

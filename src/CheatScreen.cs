@@ -240,6 +240,7 @@ public class CheatScreen : UIScreen
     protected override void Update()
     {
         base.Update();
+        Singleton<Screens>.instance.UpdateRollers();
         // F1 writes every unlock flag to PlayerPrefs and saves. The next Update pass then hides
         // all matching lock icons.
         if (Input.GetKeyDown (KeyCode.F1)) 

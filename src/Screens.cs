@@ -24,6 +24,7 @@ public class Screens : Singleton<Screens>
     internal bool boostMode;
     internal bool michealBay;
     internal bool teldarenMode;
+    internal bool morinMode;
     internal bool oldTimey;
     internal bool coopMode;
 

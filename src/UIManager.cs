@@ -332,9 +332,9 @@ public class UIManager : Singleton<UIManager>
         comboImage.fillAmount = comboTimer / comboTimerMax;
         comboText.text = "x" + combo;
 
-        // Thresholds are cumulative: a combo of 12 shows callouts 0 to 4 at once. teldarenMode
+        // Thresholds are cumulative: a combo of 12 shows callouts 0 to 4 at once. morinMode
         // swaps to the alternate set.
-        if (Singleton<Screens>.instance.teldarenMode != true)
+        if (Singleton<Screens>.instance.morinMode != true)
         {
             if (combo > 30)
             {//Unbelievable!!!

@@ -341,9 +341,9 @@ public class WinScreen : UIScreen
                 hiddenUI[i].SetActive(true);
             }
 
-            // teldaren mode replaces the computed rank only for the displayed text. The fireworks
+            // morin mode replaces the computed rank only for the displayed text. The fireworks
             // were already started with the computed letter.
-            if (Screens.instance.teldarenMode)
+            if (Screens.instance.morinMode)
             {
                 rankLetter = "SSX";
             }
@@ -459,10 +459,10 @@ public class WinScreen : UIScreen
             if (Screens.instance.randomMode || Screens.instance.oldTimey)
             {
                 //nothing
-            } else if (Screens.instance.teldarenMode)
+            } else if (Screens.instance.morinMode)
             {
-                GameManager.instance.player.GetComponentInChildren<PlayerMovement>().animatorTeldaren.updateMode = AnimatorUpdateMode.UnscaledTime;
-                GameManager.instance.player.GetComponentInChildren<PlayerMovement>().animatorTeldaren.SetTrigger("Dance");
+                GameManager.instance.player.GetComponentInChildren<PlayerMovement>().animatorMorin.updateMode = AnimatorUpdateMode.UnscaledTime;
+                GameManager.instance.player.GetComponentInChildren<PlayerMovement>().animatorMorin.SetTrigger("Dance");
             }
             else
             {

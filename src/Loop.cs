@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Names the pool of looping 3D sounds.
+public class Loop : PoolObject
+{
+}
