@@ -500,7 +500,9 @@ namespace Host
             {
                 GameObject popup = Prefab(type + "Popup");
                 popup.AddComponent<Text>().text = text;
-                popup.AddComponent<PopUp>().current = type;
+                PopUp feed = popup.AddComponent<PopUp>();
+                feed.current = type;
+                feed.fadeRate = 0.015f;
                 return popup;
             }
 

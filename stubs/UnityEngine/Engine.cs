@@ -330,11 +330,14 @@ namespace UnityEngine
             }
             if (obj is GameObject go)
             {
+                // Taken first: the loop below destroys the transforms too, and a destroyed one
+                // is not found.
+                Transform[] hierarchy = go.GetComponentsInChildren<Transform>(true);
                 foreach (Component c in go.GetComponentsInChildren<Component>(true))
                 {
                     DestroyComponent(c);
                 }
-                foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+                foreach (Transform t in hierarchy)
                 {
                     t.gameObject.destroyed = true;
                     objects.Remove(t.gameObject);
