@@ -201,9 +201,8 @@ namespace Host
             BrokenGlass glass = Pooled<BrokenGlass>(1);
             for (int i = 0; i < 3; i++)
             {
-                GameObject shard = Obj("Shard", glass.transform, i - 1f, 0f, 0f);
+                GameObject shard = Box("Shard", new Vector3(i - 1f, 0f, 0f), new Vector3(0.9f, 1f, 0.1f), true, glass.transform);
                 Body(shard, true);
-                shard.AddComponent<BoxCollider>().size = new Vector3(0.9f, 1f, 0.1f);
             }
 
             pool.prefabs = new PoolObject[]
@@ -384,7 +383,7 @@ namespace Host
             GameObject start = Obj("LevelStart");
             GameObject end = Box("LevelEnd", new Vector3(0f, 5f, LevelLength), new Vector3(40f, 20f, 2f), true);
             end.AddComponent<LevelEnd>();
-            Box("LevelDeath", new Vector3(0f, -25f, 430f), new Vector3(40f, 10f, 900f), true).AddComponent<LevelDeath>();
+            Box("LevelDeath", new Vector3(0f, -25f, 430f), new Vector3(200f, 10f, 900f), true).AddComponent<LevelDeath>();
 
             LevelProgress progress = Obj("LevelProgress").AddComponent<LevelProgress>();
             progress.player = player.transform;

@@ -1,0 +1,348 @@
+using System;
+using System.Linq;
+using AsciiImageEffect;
+using Host;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>Jobs 11 to 14: enemies, hazards, death and retry, pause.</summary>
+public class HazardTests : GameTest
+{
+    static GameManager Game
+    {
+        get { return GameManager.instance; }
+    }
+
+    static Rigidbody Runner
+    {
+        get { return Game.player.GetComponent<Rigidbody>(); }
+    }
+
+    static int Active(Type type)
+    {
+        return Object.FindObjectsOfType<Component>().Count(c => c.GetType() == type);
+    }
+
+    static bool Sounding(AudioClip[] clips)
+    {
+        return Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && clips.Contains(s.clip));
+    }
+
+    /// <summary>Runs frames until done holds (true) or the time is up (false).</summary>
+    static bool Until(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds / Program.Frame && !done(); i++)
+        {
+            Frames(1);
+        }
+        return done();
+    }
+
+    /// <summary>An enemy built as the placeholder level's, in the lane this far ahead of the runner.</summary>
+    static Enemy Foe(float ahead, Type kind = null, string name = "Enemy", Action<Enemy> set = null)
+    {
+        Enemy foe = null;
+        Build(() =>
+        {
+            GameObject go = Scenes.Box(name, new Vector3(0f, 1f, Runner.transform.position.z + ahead), new Vector3(1f, 2f, 1f), false);
+            go.tag = "Enemy";
+            go.layer = Scenes.EnemyLayer;
+            go.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<EnvironmentalObstacle>();
+            foe = (Enemy)go.AddComponent(kind ?? typeof(NoShotEnemy));
+            if (set != null)
+            {
+                set(foe);
+            }
+        });
+        return foe;
+    }
+
+    /// <summary>A trigger across the lane, starting this far ahead of the runner.</summary>
+    static T Zone<T>(float ahead, float length, Action<T> set = null) where T : Component
+    {
+        T zone = null;
+        Build(() =>
+        {
+            zone = Scenes.Box(typeof(T).Name, new Vector3(0f, 1f, Runner.transform.position.z + ahead + length / 2f), new Vector3(40f, 10f, length), true).AddComponent<T>();
+            if (set != null)
+            {
+                set(zone);
+            }
+        });
+        return zone;
+    }
+
+    /// <summary>A meteor shower between triggers this far ahead (no end trigger for 0).</summary>
+    static void Shower(float start, float end)
+    {
+        MeteorManager shower = null;
+        Build(() =>
+        {
+            shower = Scenes.Obj("MeteorManager").AddComponent<MeteorManager>();
+            shower.player = Runner.transform;
+            shower.field = Scenes.Obj("Field", null, -10f, 0f, Runner.transform.position.z + start + 20f).transform;
+            shower.fieldXDistance = 20f;
+            shower.fieldZDistance = 40f;
+            shower.timeMeteorsPlayer = 0.4f;
+            shower.timeMeteorsField = 0.2f;
+            shower.heightSpawnAbovePlayer = 15f;
+            shower.heightSpawnAboveField = 40f;
+        });
+        Zone<MeteorStartTrigger>(start, 1f, t => t.manager = shower);
+        if (end > 0f)
+        {
+            Zone<MeteorEndTrigger>(end, 1f, t => t.manager = shower);
+        }
+    }
+
+    [Fact]
+    public void Job11_EnemiesShootTheRunnerAndBoostingKillsThem()
+    {
+        Play(1);
+        Foe(300f);
+        Player player = Game.player.GetComponent<Player>();
+        Assert.True(Until(() => Game.confidence < 125f, 8f));
+        Assert.Equal(120f, Game.confidence);
+        Assert.Equal("red", player.player.material.name);
+        Assert.True(Camera.main.GetComponent<CameraScript>().impactBool);
+
+        Input.SetAxis("Boost", -1f);
+        float timeLeft = Game.timeLeft;
+        Assert.True(Until(() => UIManager.instance.combo == 1, 2f));
+        Frames(1);
+        Assert.Equal("+20", UIManager.instance.timeAdd.text);
+        Assert.Equal(1f, UIManager.instance.comboCallouts[0].color.a);
+        Assert.True(Game.timeLeft > timeLeft + 15f);
+        Assert.Equal(1, UIManager.instance.endScore["Enemy"]);
+        Assert.Equal(1, Active(typeof(Sparks)));
+    }
+
+    [Theory]
+    [InlineData(typeof(SingleEnemy), 99f, 3f, typeof(Projectile), 1)]
+    [InlineData(typeof(SingleEnemy), 101f, 3f, typeof(Projectile), 0)]
+    [InlineData(typeof(SingleEnemy), -1f, 3f, typeof(Projectile), 0)]
+    [InlineData(typeof(SpreadEnemy), 60f, 3f, typeof(SpreadShot), 1)]
+    [InlineData(typeof(BurstEnemy), 60f, 3f, typeof(Projectile), 3)]
+    [InlineData(typeof(GroundEnemy), 60f, 0.3f, typeof(Lightning), 1)]
+    public void Job11_ShootersFireTheirShotsOnlyInRangeAndNotPast(Type kind, float ahead, float fireRate, Type shot, int shots)
+    {
+        Play(1);
+        Foe(ahead, kind, "Enemy", e =>
+        {
+            e.fireRate = fireRate;
+            var burst = e as BurstEnemy;
+            if (burst != null)
+            {
+                burst.amountOfBurstShots = 3f;
+                burst.fireRateBetweenBurst = 0.1f;
+            }
+        });
+        Wait(0.45f);
+        Assert.Equal(shots, Active(shot));
+    }
+
+    [Fact]
+    public void Job11_RunningIntoAnEnemyUnboostedPushesItAsideAndSlowsTheRunner()
+    {
+        Play(1);
+        Enemy foe = Foe(20f, set: e => e.gameObject.AddComponent<EnemyMovement>().direction = EnemyMovement.MoveDirection.Horizontal);
+        Assert.True(Until(() => Game.confidence < 125f, 2f));
+        Frames(2);
+        Assert.Equal(120f, Game.confidence);
+        Assert.Equal(5f, Runner.velocity.z);
+        Assert.Equal(0, foe.gameObject.layer);
+        Assert.Null(foe.GetComponent<EnemyMovement>());
+        Wait(0.2f);
+        Assert.True(Mathf.Abs(foe.transform.position.x) > 2f);
+        Assert.Equal(0, UIManager.instance.endScore["Enemy"]);
+    }
+
+    [Fact]
+    public void Job11_KillsInMichaelBayModeExplodePlanetsAndTextEnemiesLettersFly()
+    {
+        Play(1);
+        Screens.instance.michealBay = true;
+        BoxCollider letter = null;
+        Foe(20f, set: e =>
+        {
+            e.isText = true;
+            GameObject text = Scenes.Obj("Text", e.transform);
+            text.AddComponent<TextExplode>();
+            letter = Scenes.Obj("A", text.transform).AddComponent<BoxCollider>();
+            letter.enabled = false;
+            letter.gameObject.AddComponent<Rigidbody>().useGravity = false;
+        });
+        Input.SetAxis("Boost", -1f);
+        Assert.True(Until(() => UIManager.instance.combo == 1, 1f));
+        Assert.Equal(1, Active(typeof(PlanetExplode)));
+        Assert.Equal(0, Active(typeof(Sparks)));
+        Assert.Null(letter.transform.parent);
+        Assert.True(letter.enabled);
+    }
+
+    [Theory]
+    [InlineData("123", 1)]
+    [InlineData("132", 0)]
+    [InlineData("213", 0)]
+    public void StarsCountOnlyKilledInOrder(string order, int laStar)
+    {
+        Play(1);
+        for (int i = 0; i < 3; i++)
+        {
+            Foe(20f + 20f * i, name: "Star" + order[i]);
+        }
+        Input.SetAxis("Boost", -1f);
+        Wait(1.5f);
+        Assert.Equal(3, UIManager.instance.endScore["Enemy"]);
+        Assert.Equal(laStar, PlayerPrefs.GetInt("La Star"));
+    }
+
+    [Fact]
+    public void Job12_HazardsMeteorShowerGlassAndTar()
+    {
+        Play(1);
+        AudioManager audio = AudioManager.instance;
+        Shower(10f, 0f);
+        DestructibleGlass glass = Zone<DestructibleGlass>(30f, 0.2f);
+        Vector3 pane = glass.transform.position;
+        Zone<Tar>(70f, 10f, t => t.forwardLimit = 5f);
+
+        Wait(1f);
+        Assert.True(glass == null);
+        BrokenGlass broken = Object.FindObjectOfType<BrokenGlass>();
+        Assert.Equal(pane, broken.transform.position);
+        Assert.True(Active(typeof(Meteor)) > 1);
+        Assert.True(Active(typeof(MeteorTarget)) > 1);
+        Assert.True(Active(typeof(SmokeCloud)) > 0);
+        Assert.True(Sounding(audio.meteorFireLoop));
+        Assert.True(Until(() => Game.confidence < 125f, 1f));
+
+        Assert.True(Until(() => Tar.tar, 2f));
+        Frames(2);
+        Assert.Equal(5f, Runner.velocity.z);
+        AnimationEvents skates = Game.player.GetComponentInChildren<AnimationEvents>();
+        skates.Skate();
+        Assert.False(Sounding(audio.inlineSkates));
+        Assert.True(Until(() => !Tar.tar, 3f));
+        skates.Skate();
+        Assert.True(Sounding(audio.inlineSkates));
+    }
+
+    [Fact]
+    public void MeteorShowerStopsAtItsEndTrigger()
+    {
+        Play(1);
+        Shower(10f, 40f);
+        Wait(0.9f);
+        Assert.True(Active(typeof(Meteor)) > 0);
+        Assert.True(Until(() => !Sounding(AudioManager.instance.meteorFireLoop), 1f));
+        Wait(1.5f);
+        Assert.Equal(0, Active(typeof(Meteor)));
+        Assert.Equal(0, Active(typeof(MeteorTarget)));
+    }
+
+    [Fact]
+    public void StarMeteorFallsOnTheRunnerInAStarColour()
+    {
+        Play(1);
+        StarMeteor star = PoolManager.instance.Spawn<StarMeteor>();
+        star.Init(Runner.transform.position + Vector3.up * 15f, Quaternion.identity, "ByPlayer");
+        Assert.Equal(1, Active(typeof(MeteorTarget)));
+        Assert.True(Until(() => !star.gameObject.activeSelf, 1f));
+        Assert.Equal(115f, Game.confidence);
+        Assert.Equal(0, Active(typeof(MeteorTarget)));
+        Assert.Contains(star.GetComponentInChildren<MeshRenderer>(true).material.color, star.starColours);
+    }
+
+    [Fact]
+    public void FallingIntoLevelDeathShowsTheDeathScreenAtOnce()
+    {
+        Play(1);
+        Input.SetAxis("Horizontal", 1f);
+        Assert.True(Until(() => Top is DeathScreen, 8f));
+        Assert.True(Runner.transform.position.x > 20f);
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void Job13_DeathRagdollsThenTheDeathScreenAndJumpRestartsTheLevel()
+    {
+        Play(1);
+        Zone<PlayerDeathTrigger>(10f, 1f);
+        GameManager game = Game;
+        Player player = game.player.GetComponent<Player>();
+        Assert.True(Until(() => !game.allowedToControl, 1f));
+        Frames(1);
+        Assert.False(player.animator.enabled);
+        Assert.Same(game.transform, player.animator.transform.parent);
+        Assert.True(Camera.main.GetComponent<SmoothFollow>().enabled);
+        Assert.Null(Camera.main.GetComponent<CameraScript>());
+
+        Wait(4.8f);
+        Assert.IsType<GameScreen>(Top);
+        Wait(0.3f);
+        DeathScreen death = Assert.IsType<DeathScreen>(Top);
+        Assert.Equal(0f, Time.timeScale);
+        Ascii ascii = Camera.main.GetComponent<Ascii>();
+        Assert.True(ascii.enabled);
+        Assert.True(ascii.amount < 1f);
+        Wait(0.6f);
+        Assert.Equal(1f, ascii.amount);
+        Assert.NotEqual(Vector3.one, death.title.transform.localScale);
+
+        Press("Jump");
+        Wait(1.1f);
+        Assert.IsType<TutorialBar>(Top);
+        Assert.NotSame(game, Game);
+        Assert.True(Runner.transform.position.z < 1f);
+    }
+
+    [Fact]
+    public void ResetRestartsTheLevelAtOnce()
+    {
+        Play(1);
+        Wait(1f);
+        GameManager game = Game;
+        Press("Reset");
+        Assert.NotSame(game, Game);
+        Assert.Equal("Level1", Application.loadedLevelName);
+        Assert.True(Runner.transform.position.z < 1f);
+    }
+
+    [Theory]
+    [InlineData(0.05f, false, true)]
+    [InlineData(0.05f, true, false)]
+    [InlineData(0.1f, false, false)]
+    [InlineData(0f, false, false)]
+    public void StallingBetweenZeroAndATenthAfterThreeSecondsIsADeath(float forward, bool boosting, bool dies)
+    {
+        Play(1);
+        Zone<Tar>(-5f, 100f, t => t.forwardLimit = forward);
+        Input.SetAxis("Boost", boosting ? -1f : 0f);
+        Wait(3.5f);
+        Assert.Equal(dies, !Game.allowedToControl);
+    }
+
+    [Fact]
+    public void Job14_PauseFreezesBackResumesAndMenuLeavesTheLevel()
+    {
+        Play(1);
+        Press("Start");
+        Assert.IsType<PauseScreen>(Top);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(Game.allowedToControl);
+        Press("Back");
+        Assert.IsType<GameScreen>(Top);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Game.allowedToControl);
+
+        Press("Start");
+        Click("OnMenuButton");
+        Assert.True(PauseScreen.mainMenu);
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.IsType<MainMenuScreen>(Top);
+    }
+}
