@@ -75,10 +75,11 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object obj)
         {
+            // As in Unity, only a root object is kept.
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null)
+            if (go != null && go.transform.parent == null)
             {
-                go.transform.root.gameObject.kept = true;
+                go.kept = true;
             }
         }
 
