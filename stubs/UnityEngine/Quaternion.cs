@@ -58,47 +58,6 @@ namespace UnityEngine
             return Euler(euler.x, euler.y, euler.z);
         }
 
-        // Degrees, each in 0..360, such that Euler(eulerAngles) gives this rotation back.
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Quaternion q = normalized;
-                float m02 = 2f * (q.x * q.z + q.w * q.y);
-                float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-                float m10 = 2f * (q.x * q.y + q.w * q.z);
-                float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
-                float m12 = 2f * (q.y * q.z - q.w * q.x);
-                float m20 = 2f * (q.x * q.z - q.w * q.y);
-                float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
-                double ex = Math.Asin(Math.Clamp(-m12, -1f, 1f));
-                double ey;
-                double ez;
-                if (Math.Abs(m12) < 0.99999f)
-                {
-                    ey = Math.Atan2(m02, m22);
-                    ez = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    // Looking straight up or down: z folds into y.
-                    ey = Math.Atan2(-m20, m00);
-                    ez = 0;
-                }
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-            }
-        }
-
-        private static float Wrap(double radians)
-        {
-            float d = (float)(radians * (180.0 / Math.PI)) % 360f;
-            if (d < 0f)
-            {
-                d += 360f;
-            }
-            return d >= 360f || d == 0f ? 0f : d;
-        }
-
         // Rotation whose forward (z) is along forward and whose up is as close to upwards as it can be.
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {

@@ -153,7 +153,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentField == null ? localRotation : parentField.rotation * localRotation; }
-            set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
+            set { localRotation = (parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value).normalized; }
         }
 
         public Vector3 lossyScale
