@@ -53,11 +53,6 @@ namespace UnityEngine
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
-        public static Quaternion Euler(Vector3 euler)
-        {
-            return Euler(euler.x, euler.y, euler.z);
-        }
-
         // Rotation whose forward (z) is along forward and whose up is as close to upwards as it can be.
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
