@@ -131,7 +131,8 @@ namespace Host
             lines.Add("screen: " + (top == null ? "none" : top.GetType().Name));
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             {
-                if (text.enabled && text.color.a > 0f && text.text != "")
+                Camera drawnBy = text.GetComponentInParent<Camera>();
+                if (text.enabled && text.color.a > 0f && text.text != "" && (drawnBy == null || drawnBy.enabled))
                 {
                     lines.Add(text.name + ": " + text.text);
                 }

@@ -355,7 +355,7 @@ namespace Host
             manager.timeLeft = 60f;
             manager.currentState = GameManager.State.stage5;
 
-            BuildHud();
+            BuildHud(uiCam.transform);
 
             GameObject tutorial = Box("Tutorial", new Vector3(0f, 1f, 0f), new Vector3(4f, 4f, 4f), true);
             tutorial.AddComponent<PopScreenTutorial>().selected = level == 0 ? PopScreenTutorial.Type.movement : PopScreenTutorial.Type.bar;
@@ -485,9 +485,10 @@ namespace Host
             return camera;
         }
 
-        static void BuildHud()
+        /// <summary>The HUD, drawn by the UI camera: it goes when that camera is turned off.</summary>
+        static void BuildHud(Transform uiCam)
         {
-            GameObject go = Obj("HUD");
+            GameObject go = Obj("HUD", uiCam);
             go.AddComponent<RectTransform>();
             UIManager ui = go.AddComponent<UIManager>();
             ui.time = Label("Time", go.transform);
