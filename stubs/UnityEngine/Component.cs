@@ -47,11 +47,6 @@ namespace UnityEngine
             return gameObject.GetComponent(type);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return gameObject.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return gameObject.GetComponentInChildren<T>(includeInactive);
@@ -98,7 +93,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var coroutine = new Coroutine(this, routine, null);
+            var coroutine = new Coroutine(this, routine);
             coroutines.Add(coroutine);
             Engine.coroutines.Add(coroutine);
             coroutine.Step();
@@ -107,12 +102,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            MethodInfo method = Engine.FindMethod(GetType(), methodName);
-            var coroutine = new Coroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
-            coroutines.Add(coroutine);
-            Engine.coroutines.Add(coroutine);
-            coroutine.Step();
-            return coroutine;
+            return StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, null));
         }
 
         /// <summary>
@@ -124,17 +114,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.routine == routine)
-                {
-                    c.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.methodName == methodName)
                 {
                     c.Stop();
                 }
@@ -182,18 +161,16 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal readonly string methodName;
         internal bool done;
         object waitingOn;
         float resumeAt;
         int yieldFrame;
         Coroutine waiter;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             this.routine = routine;
-            this.methodName = methodName;
         }
 
         internal bool Ready

@@ -80,7 +80,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += seconds;
             Time.realtimeSinceStartup += seconds;
 
             foreach (MonoBehaviour b in behaviours.ToArray())

@@ -15,10 +15,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -33,11 +29,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return (Transform)components[0]; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -191,11 +182,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         public static GameObject Find(string name)

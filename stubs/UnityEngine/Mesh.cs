@@ -75,7 +75,7 @@ namespace UnityEngine
             normalArray = sums;
         }
 
-        public void RecalculateBounds()
+        void RecalculateBounds()
         {
             if (vertexArray.Length == 0)
             {

@@ -126,8 +126,8 @@ namespace UnityEngine
     {
         public AnimatorUpdateMode updateMode;
         internal readonly List<string> triggers = new List<string>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public void SetTrigger(string name)
         {
@@ -139,19 +139,9 @@ namespace UnityEngine
             bools[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
-        }
-
         public void SetFloat(string name, float value)
         {
             floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return floats.TryGetValue(name, out float value) ? value : 0f;
         }
     }
 

@@ -54,11 +54,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public Transform root
-        {
-            get { return parentField == null ? this : parentField.root; }
-        }
-
         public int childCount
         {
             get { return children.Count; }
