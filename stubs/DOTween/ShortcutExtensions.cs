@@ -33,17 +33,8 @@ namespace DG.Tweening
     {
         static readonly System.Random scrambleRandom = new System.Random();
 
-        public static Tweener DOFade(this Text target, float endValue, float duration)
-        {
-            return TweenerCore<float>.Create(target, () => target.color.a, a =>
-            {
-                Color c = target.color;
-                c.a = a;
-                target.color = c;
-            }, endValue, duration, TweenerCore<float>.LerpFloat);
-        }
-
-        public static Tweener DOFade(this Image target, float endValue, float duration)
+        // The alpha of a Text's or an Image's colour.
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             return TweenerCore<float>.Create(target, () => target.color.a, a =>
             {
