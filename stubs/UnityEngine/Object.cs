@@ -90,11 +90,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            Object clone = Clone(original);
-            Transform t = clone is GameObject go ? go.transform : ((Component)clone).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return (T)clone;
+            return (T)Clone(original, position, rotation);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -115,32 +111,23 @@ namespace UnityEngine
         /// Copies a GameObject's whole hierarchy; every field that points inside it points at the
         /// clone's counterpart. The clone is a root with the original's active state.
         /// </summary>
-        static Object Clone(Object original)
+        static Object Clone(Object original, Vector3? position = null, Quaternion? rotation = null)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var pairs = new List<KeyValuePair<Component, Component>>();
-            GameObject root;
-
-            Engine.loading++;
-            try
+            Engine.Build(() =>
             {
-                root = CloneHierarchy(source, null, map, pairs);
+                GameObject root = CloneHierarchy(source, null, map, pairs);
                 root.name = source.name + "(Clone)";
-                Transform st = source.transform;
-                root.transform.localPosition = st.position;
-                root.transform.localRotation = st.rotation;
-                root.transform.localScale = st.lossyScale;
+                root.transform.localPosition = position ?? source.transform.position;
+                root.transform.localRotation = rotation ?? source.transform.rotation;
+                root.transform.localScale = source.transform.lossyScale;
                 foreach (var pair in pairs)
                 {
                     CopyFields(pair.Key, pair.Value, map);
                 }
-            }
-            finally
-            {
-                Engine.loading--;
-            }
-            Engine.WakeAll();
+            });
             return map[original];
         }
 
