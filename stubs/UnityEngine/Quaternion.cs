@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's Quaternion (plain math; the engine does not run here).
 // Unity's conventions: left-handed axes, degrees, Euler rotation applied Z, then X, then Y.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -172,11 +171,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return HashCode.Combine(x, y, z, w);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }
