@@ -150,13 +150,17 @@ public class SplineSquareMesh : MonoBehaviour {
         Vector2[] uvVectorCombine = new Vector2[uvVector.Length * 2];
         int[] triangleVectorCombine = new int[triangleVector.Length * 2];
 
-        // Only the first half of each combined array is filled, so the second half keeps zeros.
         for (int i = 0; i < verticeVector.Length; i++)
         {
             verticeVectorCombine[i] = verticeVector[i];
+            verticeVectorCombine[i + verticeVector.Length] = verticeVector2[i];
             uvVectorCombine[i] = uvVector[i];
+            uvVectorCombine[i + uvVector.Length] = uvVector2[i];
+        }
+        for (int i = 0; i < triangleVector.Length; i++)
+        {
             triangleVectorCombine[i] = triangleVector[i];
-
+            triangleVectorCombine[i + triangleVector.Length] = triangleVector2[i] + verticeVector.Length;
         }
         mesh.vertices = verticeVectorCombine;
         mesh.uv = uvVectorCombine;

@@ -67,6 +67,7 @@ public class ToolTests : GameTest
         SplineDecorator decorator = null;
         SplineMesh ribbon = null;
         SplineSquareMesh square = null;
+        SplineSquareMesh thin = null;
         SplineTubeMesh tube = null;
         SplineExtrudeMesh extrude = null;
         Build(() =>
@@ -91,7 +92,14 @@ public class ToolTests : GameTest
             square.stepSize = 4;
             square.width = 1f;
             square.scale = 1f;
+            square.height = 1f;
             square.recalculate = true;
+            thin = new GameObject("Thin").AddComponent<SplineSquareMesh>();
+            thin.spline = spline;
+            thin.stepSize = 1;
+            thin.width = 1f;
+            thin.scale = 1f;
+            thin.recalculate = true;
             tube = new GameObject("Tube").AddComponent<SplineTubeMesh>();
             tube.spline = spline;
             tube.stepSize = 4;
@@ -131,8 +139,21 @@ public class ToolTests : GameTest
         Assert.Equal(16, mesh.vertices.Length);
         Assert.Equal(36, mesh.triangles.Length);
 
-        // The square mesh lays its strip into arrays twice its size.
-        Assert.Equal(16, MeshOf(square).vertices.Length);
+        // The square mesh: the floor strip at the spline, then the top strip a height above it,
+        // three quads each, every vertex used.
+        Vector3[] squareVertices = MeshOf(square).vertices;
+        Assert.Equal(16, squareVertices.Length);
+        for (int i = 0; i < 8; i++)
+        {
+            Assert.Equal(0f, squareVertices[i].y, 4);
+            Near(squareVertices[i] + Vector3.up, squareVertices[i + 8]);
+        }
+        int[] squareTriangles = MeshOf(square).triangles;
+        Assert.Equal(36, squareTriangles.Length);
+        Assert.Equal(16, new System.Collections.Generic.HashSet<int>(squareTriangles).Count);
+        Assert.All(squareTriangles[18..], index => Assert.InRange(index, 8, 15));
+        // One sample: a pair of points a strip, and no quad.
+        Assert.Equal(4, MeshOf(thin).vertices.Length);
         // Rings of three around the four samples, at the radius.
         Assert.Equal(12, MeshOf(tube).vertices.Length);
         Assert.Equal(0.5f, Vector3.Distance(MeshOf(tube).vertices[0], new Vector3(10f, 0f, 0f)), 4);
