@@ -191,6 +191,7 @@ namespace Host
 
             MeteorBoss bossMeteor = Shot<MeteorBoss>(1f);
             LaserTarget laserTarget = Shot<LaserTarget>(1f);
+            laserTarget.GetComponent<SphereCollider>().enabled = false;
 
             Laser laser = Pooled<Laser>(1);
             laser.gameObject.AddComponent<LineRenderer>();
@@ -508,6 +509,7 @@ namespace Host
 
             ui.conPosPopup = Feed(PopUp.Type.confidence, "");
             ui.conNegPopup = Feed(PopUp.Type.confidenceLower, "");
+            ui.conNegPopup.GetComponent<PopUp>().numberIncrease = 5f;
             ui.speedPopup = Feed(PopUp.Type.speed, "");
             ui.slowPopup = Feed(PopUp.Type.slow, "");
             ui.goldPopup = Feed(PopUp.Type.roller, "");

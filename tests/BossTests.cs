@@ -89,9 +89,28 @@ public class BossTests : GameTest
         Assert.True(Count<MeteorBoss>() > 0);
 
         RunTo(65f);
-        Wait(1f);
-        Assert.True(boss.transform.position.y >= 100f);
+        for (int i = 0; i < 50 && Count<LaserTarget>() == 0; i++)
+        {
+            Frames(1);
+        }
         Assert.Equal(1, Count<LaserTarget>());
+        // A laser shot costs 10 once, when its beams fire a second after its target appears.
+        float shown = Time.time;
+        float confidence = GameManager.instance.confidence;
+        var losses = new System.Collections.Generic.List<float>();
+        float risen = 0f;
+        for (int i = 0; i < 60; i++)
+        {
+            Frames(1);
+            risen = Mathf.Max(risen, boss.transform.position.y);
+            if (confidence - GameManager.instance.confidence == 10f)
+            {
+                losses.Add(Time.time - shown);
+            }
+            confidence = GameManager.instance.confidence;
+        }
+        Assert.InRange(Assert.Single(losses), 1f, 1.1f);
+        Assert.True(risen >= 100f);
 
         RunTo(115f);
         Wait(3.2f);

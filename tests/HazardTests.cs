@@ -106,6 +106,8 @@ public class HazardTests : GameTest
         Player player = Game.player.GetComponent<Player>();
         Assert.True(Until(() => Game.confidence < 125f, 8f));
         Assert.Equal(120f, Game.confidence);
+        Frames(1);
+        Assert.Contains(Object.FindObjectsOfType<PopUp>(), p => p.GetComponent<UnityEngine.UI.Text>().text == "-5 Speed");
         Assert.Equal("red", player.player.material.name);
         Assert.True(Camera.main.GetComponent<CameraScript>().impactBool);
 
