@@ -64,7 +64,7 @@ public class ReticleController : MonoBehaviour
         Vector3 end = origin + direction * range;
 
         RaycastHit hit;
-        if (Physics.Raycast(origin, direction, out hit, range))
+        if (Physics.Raycast(origin, direction, out hit, range, GameManager.instance.player.GetComponent<PlayerMovement>().layermask))
         {
             end = hit.point;
 

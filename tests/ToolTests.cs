@@ -36,6 +36,11 @@ public class ToolTests : GameTest
         ReticleController coop = ((GameScreen)Top).coop;
         Assert.True(coop.reticle.gameObject.activeSelf);
 
+        // From the middle of the screen the shot passes its own runner.
+        Press("Fire2");
+        LineRenderer laser = Object.FindObjectOfType<CoopLaser>().GetComponent<LineRenderer>();
+        Assert.True(laser.positions[1].z > GameManager.instance.player.transform.position.z + 1f);
+
         Input.SetAxis("Horizontal2", 1f);
         Wait(0.7f);
         Transform cam = Camera.main.transform;
@@ -44,13 +49,14 @@ public class ToolTests : GameTest
         {
             GameObject enemy = Scenes.Box("Target", aim, Vector3.one * 2f, false);
             enemy.tag = "Enemy";
+            enemy.layer = Scenes.EnemyLayer;
             enemy.AddComponent<Rigidbody>().isKinematic = true;
             enemy.AddComponent<NoShotEnemy>();
         });
         Press("Fire2");
 
         Assert.Equal(1, Singleton<UIManager>.instance.endScore["Enemy"]);
-        LineRenderer laser = Object.FindObjectOfType<CoopLaser>().GetComponent<LineRenderer>();
+        laser = Object.FindObjectOfType<CoopLaser>().GetComponent<LineRenderer>();
         Assert.True(Vector3.Distance(laser.positions[1], aim) < 2f);
 
         Press("Start");
