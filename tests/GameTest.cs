@@ -15,6 +15,9 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    /// <summary>What the floor's friction takes from a runner's speed in one physics step.</summary>
+    protected const float StepFriction = 0.6f * 9.81f * 0.02f;
+
     protected readonly string prefsPath = Path.Combine(Path.GetTempPath(), "runner-" + Guid.NewGuid() + ".prefs");
 
     protected GameTest()

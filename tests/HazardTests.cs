@@ -154,7 +154,9 @@ public class HazardTests : GameTest
         Assert.True(Until(() => Game.confidence < 125f, 2f));
         Frames(2);
         Assert.Equal(120f, Game.confidence);
-        Assert.Equal(5f, Runner.velocity.z);
+        // Held until the enemy is pushed out of the way, then slowed.
+        Assert.True(Until(() => Runner.velocity.z > 0f, 1f));
+        Assert.Equal(5f - StepFriction, Runner.velocity.z, 3);
         Assert.Equal(0, foe.gameObject.layer);
         Assert.Null(foe.GetComponent<EnemyMovement>());
         Wait(0.2f);
@@ -224,13 +226,16 @@ public class HazardTests : GameTest
 
         Assert.True(Until(() => Tar.tar, 2f));
         Frames(2);
-        Assert.Equal(5f, Runner.velocity.z);
+        Assert.Equal(5f - StepFriction, Runner.velocity.z, 3);
         AnimationEvents skates = Game.player.GetComponentInChildren<AnimationEvents>();
         skates.Skate();
         Assert.False(Sounding(audio.inlineSkates));
         Assert.True(Until(() => !Tar.tar, 3f));
         skates.Skate();
         Assert.True(Sounding(audio.inlineSkates));
+
+        Zone<PlayerDeathTrigger>(10f, 1f);
+        Assert.True(Until(() => !Game.allowedToControl, 1f));
     }
 
     [Fact]
@@ -273,10 +278,14 @@ public class HazardTests : GameTest
     public void Job13_DeathRagdollsThenTheDeathScreenAndJumpRestartsTheLevel()
     {
         Play(1);
-        Zone<PlayerDeathTrigger>(10f, 1f);
         GameManager game = Game;
         Player player = game.player.GetComponent<Player>();
-        Assert.True(Until(() => !game.allowedToControl, 1f));
+        // A bailout 130 m before the end: the body slides to a stop short of it.
+        Assert.True(Until(() => Runner.transform.position.z >= Scenes.LevelLength - 130f, 20f));
+        Input.Press("Bailout");
+        Input.Press("Bailout2");
+        Frames(1);
+        Assert.False(game.allowedToControl);
         Frames(1);
         Assert.False(player.animator.enabled);
         Assert.Same(game.transform, player.animator.transform.parent);
@@ -287,13 +296,16 @@ public class HazardTests : GameTest
         Assert.IsType<GameScreen>(Top);
         Wait(0.3f);
         DeathScreen death = Assert.IsType<DeathScreen>(Top);
+        Assert.False(GameSparks.GameSparksStandIn.times.ContainsKey("level1"));
         Assert.Equal(0f, Time.timeScale);
         Ascii ascii = Camera.main.GetComponent<Ascii>();
         Assert.True(ascii.enabled);
         Assert.True(ascii.amount < 1f);
         Wait(0.6f);
         Assert.Equal(1f, ascii.amount);
-        Assert.NotEqual(Vector3.one, death.title.transform.localScale);
+        Vector3 squish = death.title.transform.localScale;
+        Frames(1);
+        Assert.NotEqual(squish, death.title.transform.localScale);
 
         Press("Jump");
         Wait(1.1f);
@@ -314,10 +326,11 @@ public class HazardTests : GameTest
         Assert.True(Runner.transform.position.z < 1f);
     }
 
+    // The runner's speed is the tar's limit less what the floor's friction takes.
     [Theory]
-    [InlineData(0.05f, false, true)]
-    [InlineData(0.05f, true, false)]
-    [InlineData(0.1f, false, false)]
+    [InlineData(0.05f + StepFriction, false, true)]
+    [InlineData(0.05f + StepFriction, true, false)]
+    [InlineData(0.15f + StepFriction, false, false)]
     [InlineData(0f, false, false)]
     public void StallingBetweenZeroAndATenthAfterThreeSecondsIsADeath(float forward, bool boosting, bool dies)
     {

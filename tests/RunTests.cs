@@ -155,7 +155,7 @@ public class RunTests : GameTest
     {
         Play(1);
         Frames(5);
-        Assert.Equal(36f, Speed, 3);
+        Assert.Equal(36f - StepFriction, Speed, 3);
         Input.SetAxis("Horizontal", 1f);
         Wait(0.5f);
         Input.SetAxis("Horizontal", 0f);
@@ -178,7 +178,7 @@ public class RunTests : GameTest
         Screens modes = Screens.instance;
         modes.speedMode = modes.jumpMode = modes.oldTimey = true;
         Frames(5);
-        Assert.Equal(72f, Speed, 3);
+        Assert.Equal(72f - StepFriction, Speed, 3);
         Press("Jump");
         Assert.InRange(Peak(3f), 25f, 32f);
         ColorCorrectionCurves curves = Camera.main.GetComponent<ColorCorrectionCurves>();
@@ -195,11 +195,11 @@ public class RunTests : GameTest
         Input.SetAxis("Boost", -1f);
         Frames(50);
         Assert.Equal(460f, Hud.boostBar, 1);
-        Assert.Equal(63f, Speed, 3);
+        Assert.Equal(63f - StepFriction, Speed, 3);
         Input.SetAxis("Boost", 0f);
         Frames(10);
         Assert.Equal(472f, Hud.boostBar, 1);
-        Assert.Equal(36f, Speed, 3);
+        Assert.Equal(36f - StepFriction, Speed, 3);
 
         Runner.position = new Vector3(0f, 20f, 235f);
         Input.SetAxis("Boost", 0.5f);
@@ -249,7 +249,7 @@ public class RunTests : GameTest
         Assert.True(Move.warningTwo.activeSelf);
         Wait(1.9f);
         Assert.False(Move.boost);
-        Assert.Equal(36f, Speed, 3);
+        Assert.Equal(36f - StepFriction, Speed, 3);
         Wait(0.2f);
         Assert.True(Move.boost);
         Screens.instance.boostMode = true;

@@ -135,6 +135,9 @@ namespace UnityEngine
         // Overlaps this thin count as touching only (float rounding of positions far out).
         const float Epsilon = 0.001f;
 
+        // The default physic material's dynamic friction.
+        const float Friction = 0.6f;
+
         static List<Contact> contacts = new List<Contact>();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
@@ -243,7 +246,8 @@ namespace UnityEngine
         /// its forces, gravity and drag and moves its transform by its velocity, axis by axis (y,
         /// then x, then z); its solid colliders stop at the faces of the other solid colliders in
         /// their way, and the velocity into such a face is zeroed (so a fast fall cannot pass
-        /// through the floor, and a seam between floor boxes does not catch). A body left inside
+        /// through the floor, and a seam between floor boxes does not catch). A body stopped on a
+        /// face below it slides on with contact friction. A body left inside
         /// another collider (built there, or something moved into it) is pushed out along the
         /// axis of shallowest penetration.
         /// </summary>
@@ -295,6 +299,14 @@ namespace UnityEngine
                     velocity[axis] = 0f;
                 }
                 Move(body.transform, axis, move, shapes);
+                if (axis == 1 && wanted < 0f && move != wanted)
+                {
+                    // Standing on a solid collider: friction takes speed along the surface, never reversing it.
+                    float along = new Vector3(velocity[0], 0f, velocity[2]).magnitude;
+                    float kept = along > 0f ? Mathf.Max(0f, along - Friction * -gravity.y * dt) / along : 0f;
+                    velocity[0] *= kept;
+                    velocity[2] *= kept;
+                }
             }
 
             foreach (Shape a in own)
