@@ -3,7 +3,7 @@ using UnityEngine;
 public class BrokenGlass : PoolObject {
 
     public float timeToDespawn = 2f;
-    Transform[] startingPos;
+    Vector3[] startingPos;
     // Use this for initialization
     void Start () {
 	
@@ -18,7 +18,9 @@ public class BrokenGlass : PoolObject {
         transform.rotation = quat;
         transform.localScale = scale;
 
-        startingPos = GetComponentsInChildren<Transform>();
+        startingPos = new Vector3[transform.childCount];
+        for (int i = 0; i < startingPos.Length; i++)
+            startingPos[i] = transform.GetChild(i).localPosition;
 
         Rigidbody[] cracks = GetComponentsInChildren<Rigidbody>();
 
@@ -45,7 +47,7 @@ public class BrokenGlass : PoolObject {
         int i = 0;
         foreach (Transform child in transform)
         {
-            child.position = startingPos[i].position;
+            child.localPosition = startingPos[i];
             i++;
         }
     }

@@ -234,6 +234,15 @@ public class HazardTests : GameTest
         skates.Skate();
         Assert.True(Sounding(audio.inlineSkates));
 
+        // Back in the pool, the shards stand where they were built, and the next pane shatters from there.
+        Assert.True(Until(() => !broken.gameObject.activeSelf, 2f));
+        Vector3[] built = { -Vector3.right, Vector3.zero, Vector3.right };
+        Assert.Equal(built, broken.transform.Cast<Transform>().Select(t => t.localPosition));
+        DestructibleGlass second = Zone<DestructibleGlass>(10f, 0.2f);
+        Assert.True(Until(() => second == null, 1f));
+        Assert.True(broken.gameObject.activeSelf);
+        Assert.Equal(built, broken.transform.Cast<Transform>().Select(t => t.localPosition));
+
         Zone<PlayerDeathTrigger>(10f, 1f);
         Assert.True(Until(() => !Game.allowedToControl, 1f));
     }
