@@ -93,19 +93,19 @@ public class ToolTests : GameTest
             ribbon.width = 1f;
             ribbon.scale = 1f;
             ribbon.recalculate = true;
-            square = new GameObject("Square").AddComponent<SplineSquareMesh>();
-            square.spline = spline;
-            square.stepSize = 4;
-            square.width = 1f;
-            square.scale = 1f;
-            square.height = 1f;
-            square.recalculate = true;
-            thin = new GameObject("Thin").AddComponent<SplineSquareMesh>();
-            thin.spline = spline;
-            thin.stepSize = 1;
-            thin.width = 1f;
-            thin.scale = 1f;
-            thin.recalculate = true;
+            SplineSquareMesh Square(string name, int stepSize)
+            {
+                SplineSquareMesh built = new GameObject(name).AddComponent<SplineSquareMesh>();
+                built.spline = spline;
+                built.stepSize = stepSize;
+                built.width = 1f;
+                built.scale = 1f;
+                built.height = 1f;
+                built.recalculate = true;
+                return built;
+            }
+            square = Square("Square", 4);
+            thin = Square("Thin", 1);
             tube = new GameObject("Tube").AddComponent<SplineTubeMesh>();
             tube.spline = spline;
             tube.stepSize = 4;

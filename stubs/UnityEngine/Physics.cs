@@ -297,16 +297,16 @@ namespace UnityEngine
                 if (move != wanted)
                 {
                     velocity[axis] = 0f;
+                    if (axis == 1 && wanted < 0f)
+                    {
+                        // Standing on a solid collider: friction takes speed along the surface, never reversing it.
+                        float along = new Vector3(velocity[0], 0f, velocity[2]).magnitude;
+                        float kept = along > 0f ? Mathf.Max(0f, along - Friction * -gravity.y * dt) / along : 0f;
+                        velocity[0] *= kept;
+                        velocity[2] *= kept;
+                    }
                 }
                 Move(body.transform, axis, move, shapes);
-                if (axis == 1 && wanted < 0f && move != wanted)
-                {
-                    // Standing on a solid collider: friction takes speed along the surface, never reversing it.
-                    float along = new Vector3(velocity[0], 0f, velocity[2]).magnitude;
-                    float kept = along > 0f ? Mathf.Max(0f, along - Friction * -gravity.y * dt) / along : 0f;
-                    velocity[0] *= kept;
-                    velocity[2] *= kept;
-                }
             }
 
             foreach (Shape a in own)
