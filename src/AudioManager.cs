@@ -92,7 +92,7 @@ public class AudioManager : Singleton<AudioManager>
     public void StartPlaying()
     {
         currentTrack = 0;
-        StartCoroutine(DJTrack());
+        StartCoroutine("DJTrack");
     }
 
     void Update()
@@ -105,21 +105,21 @@ public class AudioManager : Singleton<AudioManager>
         {
             timer = 0f;
             audioSource.Stop();
-            StopCoroutine(DJTrack());
-            StopCoroutine(TransitionTrackUp());
-            StopCoroutine(TransitionTrackDown());
-            StopCoroutine(NowPlaying());
-            StartCoroutine(TransitionTrackDown());
+            StopCoroutine("DJTrack");
+            StopCoroutine("TransitionTrackUp");
+            StopCoroutine("TransitionTrackDown");
+            StopCoroutine("NowPlaying");
+            StartCoroutine("TransitionTrackDown");
         }
         else if (Input.GetButtonDown("RightTrack") && bNowPlaying == false && timer > 1f)
         {
             timer = 0f;
             audioSource.Stop();
-            StopCoroutine(DJTrack());
-            StopCoroutine(TransitionTrackUp());
-            StopCoroutine(TransitionTrackDown());
-            StopCoroutine(NowPlaying());
-            StartCoroutine(TransitionTrackUp());
+            StopCoroutine("DJTrack");
+            StopCoroutine("TransitionTrackUp");
+            StopCoroutine("TransitionTrackDown");
+            StopCoroutine("NowPlaying");
+            StartCoroutine("TransitionTrackUp");
         }
     }
 
@@ -267,7 +267,7 @@ public class AudioManager : Singleton<AudioManager>
             currentTrack = 0;
         }
 
-        StartCoroutine(DJTrack());
+        StartCoroutine("DJTrack");
     }
     IEnumerator TransitionTrackDown()
     {
@@ -284,7 +284,7 @@ public class AudioManager : Singleton<AudioManager>
             currentTrack = tracks.Length - 1;
         }
 
-        StartCoroutine(DJTrack());
+        StartCoroutine("DJTrack");
     }
 
     /// <summary>
@@ -295,13 +295,13 @@ public class AudioManager : Singleton<AudioManager>
     {
         yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.5f));
 
-        StartCoroutine(NowPlaying());
+        StartCoroutine("NowPlaying");
 
         audioSource.clip = tracks[currentTrack];
         audioSource.Play();
 
         yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(tracks[currentTrack].length));
-        StartCoroutine(TransitionTrackUp());
+        StartCoroutine("TransitionTrackUp");
     }
 
     IEnumerator NowPlaying()
@@ -326,9 +326,9 @@ public class AudioManager : Singleton<AudioManager>
                 nowPlaying.text = "Now Playing - Bad Feelings - by Jordan Vale";
                 break;
         }
-        nowPlaying.DOFade(1f, 0.25f);
+        nowPlaying.DOFade(1f, 0.25f).SetUpdate(true);
         yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(2f));
-        nowPlaying.DOFade(0f, 0.25f);
+        nowPlaying.DOFade(0f, 0.25f).SetUpdate(true);
 
         yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.25f));
         bNowPlaying = false;

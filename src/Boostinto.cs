@@ -24,7 +24,7 @@ public class Boostinto : MonoBehaviour {
        
 
         yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(5));
-        gameObject.GetComponent<Image>().DOFade(0, 2);
+        gameObject.GetComponent<Image>().DOFade(0, 2).SetUpdate(true);
        
     }
 }

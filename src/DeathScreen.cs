@@ -41,7 +41,7 @@ public class DeathScreen : UIScreen
         {
             Camera.main.GetComponent<AsciiImageEffect.Ascii>().amount = x;
         },
-        1f, .5f).SetEase(Ease.InExpo);
+        1f, .5f).SetEase(Ease.InExpo).SetUpdate(true);
 
     }
 

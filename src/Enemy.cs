@@ -54,6 +54,8 @@ public class Enemy : MonoBehaviour {
 
     // Damage when ray is hit
     public void OnHit (float damage) {
+		// A killed enemy drifts until it is destroyed; hits on it count for nothing.
+		if (currentHealth <= 0) return;
 		currentHealth -= damage;
 		// Time is granted on every hit, not only on the killing one.
 		Singleton<GameManager>.instance.IncreaseTime (timeIncreaseOnEnemyHit);
@@ -64,6 +66,7 @@ public class Enemy : MonoBehaviour {
 
 	public void OnHit(float damage, Vector3 dir)
 	{
+		if (currentHealth <= 0) return;
 		currentHealth -= damage;
 		Singleton<GameManager>.instance.IncreaseTime(timeIncreaseOnEnemyHit);
 		if (currentHealth <= 0)
@@ -74,6 +77,7 @@ public class Enemy : MonoBehaviour {
 
 	public void OnHitBoss(float damage, Vector3 dir)
 	{
+		if (currentHealth <= 0) return;
 		currentHealth -= damage;
 		Singleton<GameManager>.instance.IncreaseTime(timeIncreaseOnEnemyHit);
 		if (currentHealth <= 0)

@@ -331,6 +331,11 @@ public class GameManager : Singleton<GameManager>
             confidence -= 5f;
             confidenceTimer = 0;
             CheckConfidenceNeg();
+
+            if (confidence < 0f)
+            {
+                confidence = 0f;
+            }
         }
     }
 }

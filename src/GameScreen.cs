@@ -129,10 +129,11 @@ public class GameScreen : UIScreen
         Singleton<ScreenManager>.instance.Push<WinScreen>();        //push on the win scree :D
     }
 
-    void FixedUpdate()
+    protected override void Update()
     {
-        // Pause opens only while the player has control, so it can't be opened during death, win
-        // or an intro.
+        base.Update();
+        // Read every frame, as a press lasts one frame. Pause opens only while the player has
+        // control, so it can't be opened during death, win or an intro.
         if (Input.GetButtonDown("Start") && Singleton<GameManager>.instance.allowedToControl == true)   //if pause button, and can move, move to pause screen
         {
             Singleton<ScreenManager>.instance.Push<PauseScreen>();

@@ -5,6 +5,7 @@ public class Lightning : PoolObject
 	private float radiusOfLightning;
 	private Vector3 lastPosition;
 	private float distanceTravelled;
+	private bool launched;
 	public float confidenceDecrease = 1, startAccel = 2, lightningAccel = .1f, distanceToExplode = 200;
 
 	void Awake()
@@ -42,6 +43,14 @@ public class Lightning : PoolObject
 		transform.rotation = startRot;
 		// Rolls about the forward axis, so the thrust direction is unchanged.
 		transform.Rotate(0f, 0f, -90f);
+		// A reused bolt is launched again from here, as Start did for its first flight.
+		if (launched)
+		{
+			distanceTravelled = 0f;
+			GetComponent<Rigidbody>().velocity = Vector3.zero;
+			Start();
+		}
+		launched = true;
 	}
 	
 	void OnTriggerStay(Collider coll)

@@ -129,6 +129,9 @@ public class PlayerMovement : MonoBehaviour
 	private PoolObject startBoost;
 	private AudioClip endBoost;
 
+	// A jump press, kept from the frame it happens in for the next physics step.
+	bool jumpPressed;
+
 	private void Awake()
 	{
 		// Started in Awake so forward speed is already being set before Start and the first
@@ -284,6 +287,14 @@ public class PlayerMovement : MonoBehaviour
 		oldChar.SetActive(true);
 	}
 
+	void Update()
+	{
+		if (Input.GetButtonDown("Jump") && GameManager.instance.allowedToControl)
+		{
+			jumpPressed = true;
+		}
+	}
+
 	void FixedUpdate()
 	{
 		//If a final boss character, then set the confidence to max.
@@ -364,7 +375,7 @@ public class PlayerMovement : MonoBehaviour
 
 			}
 
-			if (Input.GetButtonDown("Jump") && environmental && GameManager.instance.allowedToControl && !groundPounding)
+			if (jumpPressed && environmental && GameManager.instance.allowedToControl && !groundPounding)
 			{
 				if (grounded)
 				{
@@ -482,6 +493,7 @@ public class PlayerMovement : MonoBehaviour
 			forwardClamp = float.PositiveInfinity;
 			sidewaysClamp = float.PositiveInfinity;
 		}
+		jumpPressed = false;
 	}
 
 	public void SlowDownMovement(float forwardLimit, float sideLimit)

@@ -4,6 +4,7 @@ public class Projectile : PoolObject
 {
 	private Vector3 lastPosition;
 	private float distanceTravelled;
+	private bool launched;
 	public float startAccel = 10, projectileAccel = .1f, distanceToExplode = 200;
 	
 	void Start()
@@ -32,5 +33,13 @@ public class Projectile : PoolObject
 		transform.position = startPos;
 		// Only the pose is set; the forward axis here fixes the flight direction.
 		transform.rotation = startRot;
+		// A reused shot is launched again from here, as Start did for its first flight.
+		if (launched)
+		{
+			distanceTravelled = 0f;
+			GetComponent<Rigidbody>().velocity = Vector3.zero;
+			Start();
+		}
+		launched = true;
 	}
 }

@@ -58,9 +58,9 @@ public class SmoothFollow : MonoBehaviour
                 if (!hit.transform.IsChildOf(target) && target.transform != hit.transform)
                 {
                     distance = Mathf.Clamp(distance - 5f, 0, distanceMax);
-                    // Final distance is hit.distance minus 1.5. A hit within 1.5 units gives a
-                    // negative value, putting the camera past the target.
-                    distance = hit.distance - 1.5f;
+                    // Final distance is hit.distance minus 1.5, and 0 for a hit within 1.5 units,
+                    // so the camera never passes the target.
+                    distance = Mathf.Max(hit.distance - 1.5f, 0f);
                 }
             }
 
@@ -100,7 +100,7 @@ public class SmoothFollow : MonoBehaviour
                 if (!hit.transform.IsChildOf(targetStar) && targetStar.transform != hit.transform)
                 {
                     distance = Mathf.Clamp(distance - 5f, 0, distanceMax);
-                    distance = hit.distance - 1.5f;
+                    distance = Mathf.Max(hit.distance - 1.5f, 0f);
                 }
             }
 
@@ -139,7 +139,7 @@ public class SmoothFollow : MonoBehaviour
                 if (!hit.transform.IsChildOf(targetRandom) && targetRandom.transform != hit.transform)
                 {
                     distance = Mathf.Clamp(distance - 5f, 0, distanceMax);
-                    distance = hit.distance - 1.5f;
+                    distance = Mathf.Max(hit.distance - 1.5f, 0f);
                 }
             }
             
@@ -173,20 +173,18 @@ public class SmoothFollow : MonoBehaviour
             
             distance = Mathf.Clamp(distance - 5f, distanceMin, distanceMax);
             
-            // Morin mode casts from and orbits targetRandom, but ignores hits on targetMorin and
-            // looks at targetMorin.
-            if (Physics.Linecast(targetRandom.position, transform.position, out hit))
+            if (Physics.Linecast(targetMorin.position, transform.position, out hit))
             {
                 if (!hit.transform.IsChildOf(targetMorin) && targetMorin.transform != hit.transform)
                 {
                     distance = Mathf.Clamp(distance - 5f, 0, distanceMax);
-                    distance = hit.distance - 1.5f;
+                    distance = Mathf.Max(hit.distance - 1.5f, 0f);
                 }
             }
             
             Vector3 negDistance = new Vector3(0f, 0f, -distance);
-            Vector3 targetAdjusted = targetRandom.position;
-            targetAdjusted.y = targetRandom.position.y + 1f;
+            Vector3 targetAdjusted = targetMorin.position;
+            targetAdjusted.y = targetMorin.position.y + 1f;
             Vector3 position = rotation * negDistance + targetAdjusted;
             
             transform.rotation = rotation;
@@ -214,20 +212,18 @@ public class SmoothFollow : MonoBehaviour
             
             distance = Mathf.Clamp(distance - 5f, distanceMin, distanceMax);
             
-            // Old-timey mode casts from target1899 and looks at it, but orbits around
-            // targetRandom.
             if (Physics.Linecast(target1899.position, transform.position, out hit))
             {
                 if (!hit.transform.IsChildOf(target1899) && target1899.transform != hit.transform)
                 {
                     distance = Mathf.Clamp(distance - 5f, 0, distanceMax);
-                    distance = hit.distance - 1.5f;
+                    distance = Mathf.Max(hit.distance - 1.5f, 0f);
                 }
             }
             
             Vector3 negDistance = new Vector3(0f, 0f, -distance);
-            Vector3 targetAdjusted = targetRandom.position;
-            targetAdjusted.y = targetRandom.position.y + 1f;
+            Vector3 targetAdjusted = target1899.position;
+            targetAdjusted.y = target1899.position.y + 1f;
             Vector3 position = rotation * negDistance + targetAdjusted;
             
             transform.rotation = rotation;
@@ -261,7 +257,7 @@ public class SmoothFollow : MonoBehaviour
                 if (!hit.transform.IsChildOf(targetZord) && targetZord.transform != hit.transform)
                 {
                     distance = Mathf.Clamp(distance - 5f, 0, distanceMax);
-                    distance = hit.distance - 1.5f;
+                    distance = Mathf.Max(hit.distance - 1.5f, 0f);
                 }
             }
 

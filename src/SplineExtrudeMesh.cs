@@ -63,8 +63,8 @@ public class SplineExtrudeMesh : MonoBehaviour
 		sections = new Matrix4x4[stepSize];
 		for (int p = 0; p < stepSize; p++)
 		{
-			// t = p/(stepSize+10); stepSize 10 gives t from 0 to 9/20.
-			float currT = (float)p / (stepSize + 10);
+			// t = p/(stepSize-1); stepSize 10 gives t from 0 to 1.
+			float currT = (float)p / Mathf.Max(stepSize - 1, 1);
 
 			CalculateData(currT);
 

@@ -84,12 +84,13 @@ public class SplineMesh : MonoBehaviour
 		int tCount = stepSize - 1;
 		int[] tris = new int[tCount * 2 * 3];
 
-		// Used only for the first look-ahead; samples themselves are spaced 1/(stepSize+10).
+		// Used only for the first look-ahead; samples themselves are spaced 1/(stepSize-1), from
+		// the spline start to its end.
 		float tStep = 1.0f / (stepSize);
 
 		for (int p = 0; p < stepSize; p++)
 		{
-			float currT = (float)p / (stepSize + 10);
+			float currT = (float)p / Mathf.Max(stepSize - 1, 1);
 
 			calculateData(currT, tStep);
 

@@ -34,12 +34,12 @@ public class SplineSquareMesh : MonoBehaviour {
     {
         filter = GetComponent<MeshFilter>();
 
-        GetComponent<MeshCollider>().sharedMesh = mesh;
-
         if (filter.sharedMesh != null)
             mesh = filter.sharedMesh;
         else
             mesh = new Mesh();
+
+        GetComponent<MeshCollider>().sharedMesh = mesh;
     }
 
     void OnValidate()
@@ -102,9 +102,8 @@ public class SplineSquareMesh : MonoBehaviour {
 
         for (int i = 0; i < stepSize; i++)
         {
-            // t runs only up to (stepSize - 1) / (stepSize + 10), so the strip never reaches the
-            // spline end; with stepSize 10, t stops at 9/20 = 0.45.
-            float t = (float)i / (float)(stepSize + 10);
+            // t runs from 0 at the spline start to 1 at its end; one sample stays at 0.
+            float t = (float)i / (float)Mathf.Max(stepSize - 1, 1);
 
             calculateData(t, step);
 

@@ -43,12 +43,12 @@ public class SplineTubeMesh : MonoBehaviour {
     {
         filter = GetComponent<MeshFilter>();
 
-        GetComponent<MeshCollider>().sharedMesh = mesh;
-
         if (filter.sharedMesh != null)
             mesh = filter.sharedMesh;
         else
             mesh = new Mesh();
+
+        GetComponent<MeshCollider>().sharedMesh = mesh;
     }
 
     void OnValidate()
@@ -84,9 +84,9 @@ public class SplineTubeMesh : MonoBehaviour {
         //first we calculatte vertices
         for (int i = 0; i < stepSize; i++)
         {
-            // Same sampling as the flat strip: t stays below (stepSize - 1) / (stepSize + 10), so
-            // the tube stops short of the spline end.
-            float t = (float)i / (float)(stepSize + 10);
+            // Same sampling as the flat strip: t runs from 0 to 1, so the tube covers the whole
+            // spline.
+            float t = (float)i / (float)Mathf.Max(stepSize - 1, 1);
             newVertices.Add(new TubeVertex(CalculateData(t, step), radius));
         }
 

@@ -4,6 +4,7 @@ public class SpreadShot : PoolObject
 {
 	private Vector3 lastPosition;
 	private float distanceTravelled;
+	private bool launched;
 	public float startAccel = 10, projectileAccel = .1f, distanceToExplode = 200;
 	
 	void Start()
@@ -37,5 +38,13 @@ public class SpreadShot : PoolObject
 		{
 			child.gameObject.SetActive(true);
 		}
+		// A reused shot is launched again from here, as Start did for its first flight.
+		if (launched)
+		{
+			distanceTravelled = 0f;
+			GetComponent<Rigidbody>().velocity = Vector3.zero;
+			Start();
+		}
+		launched = true;
 	}
 }

@@ -28,6 +28,9 @@ public class TutorialMovement : UIScreen
 		// voice-over starts first.
 		if ((Input.GetAxis ("Horizontal") > 0 || Input.GetAxis ("Horizontal") < 0) && timer > 2f) 
 		{
+			// Cleared so a held direction pops the screen once.
+			done = false;
+			timer = 0;
 			normal.TransitionTo (0f);
 			StartCoroutine(TutPop ());
 		}

@@ -105,7 +105,7 @@ public class UIManager : Singleton<UIManager>
         boostBarObj.sortingOrder = sortingLayer;
         timeContainer.transform.LookAt(Camera.main.transform);
         // The clock runs slower when low: under 1 second it drains at 0.3 of real time, under 10
-        // seconds at 0.8, above 10 at full speed.
+        // seconds at 0.8, from 10 up at full speed.
         if (timeNum < 1)
         {
             // This manager owns the countdown: GameManager.timeLeft is drained only here, so
@@ -161,7 +161,7 @@ public class UIManager : Singleton<UIManager>
             }
         }
 
-        else if(timeNum > 10)
+        else if(timeNum >= 10)
         {
             Singleton<GameManager>.instance.timeLeft -= Time.deltaTime;
             time.color = Color.white;

@@ -33,7 +33,9 @@ public class WarpZone : MonoBehaviour
             PlayerPrefs.SetInt("WarpZone1", 1);
             PlayerPrefs.Save();
 
-            StartCoroutine(StartFade());
+            // Run by the ScreenManager, which is kept across scenes: this zone goes with the level
+            // that the load below replaces.
+            Singleton<ScreenManager>.instance.StartCoroutine(StartFade());
         }
     }
 
@@ -58,13 +60,13 @@ public class WarpZone : MonoBehaviour
         // currentLevel was set to 5, so this loads "Level5".
         AsyncOperation loadLevel = Application.LoadLevelAsync("Level" + UIScreen.currentLevel.ToString());
 
-        // Polls once per frame. StopAllCoroutines ends this loop after GameScreen is pushed once.
+        // Polls once per frame, and ends after GameScreen is pushed once.
         while (true)
         {
             if (loadLevel.isDone)
             {
                 Singleton<ScreenManager>.instance.Push<GameScreen>();
-                StopAllCoroutines();
+                yield break;
             }
             yield return null;
         }        

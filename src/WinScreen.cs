@@ -348,6 +348,7 @@ public class WinScreen : UIScreen
                 rankLetter = "SSX";
             }
 
+            // The sequence runs on unscaled time, as play is frozen here.
             // Each label slides in from 2500 units off its side with an ease-in. Each number is
             // revealed with a numeral scramble that runs alongside the next label's slide-in. The
             // rank scrambles through only the letters S, A, B, C and D before settling.
@@ -374,7 +375,8 @@ public class WinScreen : UIScreen
             .Join(rankGraphic.DOScale(1, .2f).SetEase(Ease.InQuint))
             .AppendCallback(PlayMusicalHit)
             .Append(rank.DOText(rankLetter, 0.5f, true, ScrambleMode.Custom, "SABCD"))
-            .OnComplete(SequenceComplete);
+            .OnComplete(SequenceComplete)
+            .SetUpdate(true);
         }
     }
 
@@ -539,14 +541,14 @@ public class WinScreen : UIScreen
     {
         Vector3 playerPos = GameManager.instance.player.transform.position;
 
-        GameManager.instance.mainCam.transform.DOMove(new Vector3(playerPos.x + 1.5f, playerPos.y + .2f, playerPos.z - 2), 5f).SetEase(Ease.Linear).OnComplete(SpinCameraOther);
+        GameManager.instance.mainCam.transform.DOMove(new Vector3(playerPos.x + 1.5f, playerPos.y + .2f, playerPos.z - 2), 5f).SetEase(Ease.Linear).SetUpdate(true).OnComplete(SpinCameraOther);
     }
 
     void SpinCameraOther()
     {
         Vector3 playerPos = GameManager.instance.player.transform.position;
 
-        GameManager.instance.mainCam.transform.DOMove(new Vector3(playerPos.x - 0.5f, playerPos.y + .2f, playerPos.z - 2), 5f).SetEase(Ease.Linear).OnComplete(SpinCamera);
+        GameManager.instance.mainCam.transform.DOMove(new Vector3(playerPos.x - 0.5f, playerPos.y + .2f, playerPos.z - 2), 5f).SetEase(Ease.Linear).SetUpdate(true).OnComplete(SpinCamera);
     }
 
     /// <summary>

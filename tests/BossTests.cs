@@ -224,6 +224,10 @@ public class BossTests : GameTest
         Wait(1.2f);
         Assert.Equal("Level5", Application.loadedLevelName);
         Assert.IsType<TutorialBar>(Top);
+        // Once the load is done the zone, gone with its level, still has the game screen pushed.
+        var screens = (System.Collections.Generic.Stack<UIScreen>)typeof(ScreenManager)
+            .GetField("screens", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ScreenManager.instance);
+        Assert.Equal(2, screens.Count(s => s is GameScreen));
     }
 
     [Fact]

@@ -146,6 +146,29 @@ public class HazardTests : GameTest
         Assert.Equal(shots, Active(shot));
     }
 
+    /// <summary>A shot back in the pool after its whole way is fired again as the shooters fire it: it flies that way anew.</summary>
+    [Theory]
+    [InlineData(typeof(Projectile))]
+    [InlineData(typeof(SpreadShot))]
+    [InlineData(typeof(Lightning))]
+    public void PooledShotsFlyAgainWhenReused(Type shot)
+    {
+        Play(1);
+        Vector3 launcher = new Vector3(60f, 5f, 0f);
+        PoolObject Fire()
+        {
+            PoolObject fired = (PoolObject)typeof(PoolManager).GetMethod("Spawn").MakeGenericMethod(shot).Invoke(PoolManager.instance, null);
+            shot.GetMethod("Init").Invoke(fired, new object[] { launcher, Quaternion.identity });
+            return fired;
+        }
+        PoolObject first = Fire();
+        Assert.True(Until(() => !first.gameObject.activeSelf, 10f));
+        Assert.Same(first, Fire());
+        Wait(1f);
+        Assert.True(first.gameObject.activeSelf);
+        Assert.InRange(first.transform.position.z - launcher.z, 20f, 30f);
+    }
+
     [Fact]
     public void Job11_RunningIntoAnEnemyUnboostedPushesItAsideAndSlowsTheRunner()
     {
@@ -300,6 +323,14 @@ public class HazardTests : GameTest
         Assert.Same(game.transform, player.animator.transform.parent);
         Assert.True(Camera.main.GetComponent<SmoothFollow>().enabled);
         Assert.Null(Camera.main.GetComponent<CameraScript>());
+        // Something between the body and the orbiting camera, nearer than 1.5: the camera closes
+        // in on the body, never past it.
+        SmoothFollow orbit = Camera.main.GetComponent<SmoothFollow>();
+        Vector3 centre = orbit.target.position + Vector3.up;
+        Vector3 before = orbit.transform.position;
+        Build(() => Scenes.Box("Post", orbit.target.position + (before - orbit.target.position).normalized * 0.75f, Vector3.one * 0.3f, false));
+        Frames(1);
+        Assert.True(Vector3.Dot(orbit.transform.position - centre, before - centre) > -0.01f);
 
         Wait(4.8f);
         Assert.IsType<GameScreen>(Top);
@@ -363,7 +394,12 @@ public class HazardTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Game.allowedToControl);
 
-        Press("Start");
+        // At 100 frames a second, a press on a frame with no physics step pauses all the same.
+        Vector3 at = Runner.transform.position;
+        Input.Press("Start");
+        Engine.RunFrame(0.01f);
+        Assert.Equal(at, Runner.transform.position);
+        Assert.IsType<PauseScreen>(Top);
         Click("OnMenuButton");
         Assert.True(PauseScreen.mainMenu);
         Assert.Equal("Menu", Application.loadedLevelName);

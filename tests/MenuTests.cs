@@ -114,6 +114,9 @@ public class MenuTests : GameTest
         Wait(1.1f);
         Assert.Equal("Funky Dunk", Radio());
         Assert.Equal("Now Playing - Funky Dunk - by Jordan Vale", radio.nowPlaying.text);
+        // The switch ended the first track's chain: its end, at 150.5 s, changes nothing.
+        Wait(148f);
+        Assert.Equal("Funky Dunk", Radio());
     }
 
     [Fact]

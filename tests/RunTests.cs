@@ -168,6 +168,14 @@ public class RunTests : GameTest
         Assert.InRange(cam.fieldOfView, 100f, 130f);
         Assert.Equal(10f, cam.GetComponent<ColorCorrectionCurves>().saturation);
         Assert.Equal(DepthTextureMode.Depth, cam.depthTextureMode);
+
+        // At 100 frames a second, a jump pressed on a frame with no physics step jumps all the same.
+        Wait(1f);
+        Vector3 at = Runner.position;
+        Input.Press("Jump");
+        Engine.RunFrame(0.01f);
+        Assert.Equal(at, Runner.position);
+        Assert.InRange(Peak(1f), 3.5f, 4.5f);
         NoErrors();
     }
 
@@ -233,6 +241,26 @@ public class RunTests : GameTest
         Assert.Equal(kills, Hud.endScore["Enemy"]);
     }
 
+    /// <summary>An enemy beside the runner as the dive starts is killed, pushed off and still within 25 at the landing: it counts once.</summary>
+    [Fact]
+    public void APoundKillsAnEnemyBesideTheRunnerOnce()
+    {
+        Play(1);
+        Runner.position = new Vector3(0f, 12f, 100f);
+        Build(() =>
+        {
+            GameObject enemy = Scenes.Box("Enemy", new Vector3(1.5f, 12f, 100f), new Vector3(1f, 2f, 1f), false);
+            enemy.tag = "Enemy";
+            enemy.layer = Scenes.EnemyLayer;
+            enemy.AddComponent<Rigidbody>().isKinematic = true;
+            enemy.AddComponent<NoShotEnemy>();
+        });
+        Input.SetAxis("Boost", 0.5f);
+        Wait(0.6f);
+        Assert.Equal(1, Hud.endScore["Enemy"]);
+        Assert.Equal(1, Hud.combo);
+    }
+
     [Fact]
     public void BoostBarWarnsBelow150OverheatsFor2sWhenEmptyAndStaysFullInBoostMode()
     {
@@ -290,6 +318,17 @@ public class RunTests : GameTest
         Wait(5.1f);
         Assert.Equal(95f, Game.confidence);
         Assert.Equal(State.stage4, Game.currentState);
+        // The drain stops at 0, so a gain of 25 from there reaches stage 2.
+        Runner.GetComponent<Player>().OnHit(93f);
+        Wait(5.1f);
+        Assert.Equal(0f, Game.confidence);
+        Game.IncreaseConfidence(25f);
+        Assert.Equal(State.stage2, Game.currentState);
+
+        // The clock runs on from exactly 10 s.
+        Game.timeLeft = 10f;
+        Frames(1);
+        Assert.Equal(9.98f, Game.timeLeft, 3);
 
         Game.timeLeft = 2.5f;
         Wait(1f);

@@ -133,11 +133,14 @@ public class ToolTests : GameTest
         decorator.DeleteSpline();
         Assert.Equal(0, spline.transform.childCount);
 
-        // Four samples along the first curve, each a pair a half-width either side.
+        // Four samples from the spline's start to its end, each a pair a half-width either side.
         Mesh mesh = MeshOf(ribbon);
         Assert.Equal(8, mesh.vertices.Length);
         Assert.Equal(18, mesh.triangles.Length);
-        Assert.All(mesh.vertices, v => Assert.Equal(1f, Mathf.Abs(v.z), 4));
+        Assert.Equal(1f, Mathf.Abs(mesh.vertices[0].z), 4);
+        Near(new Vector3(10f, 0f, 0f), (mesh.vertices[0] + mesh.vertices[1]) / 2f);
+        Near(new Vector3(13f, 0f, 3f), (mesh.vertices[6] + mesh.vertices[7]) / 2f);
+        Assert.Equal(2f, Vector3.Distance(mesh.vertices[6], mesh.vertices[7]), 4);
         Assert.Same(mesh, ribbon.GetComponent<MeshCollider>().sharedMesh);
         // BackFace doubles the mesh once a rebuild.
         ribbon.BackFace();
@@ -160,9 +163,13 @@ public class ToolTests : GameTest
         Assert.All(squareTriangles[18..], index => Assert.InRange(index, 8, 15));
         // One sample: a pair of points a strip, and no quad.
         Assert.Equal(4, MeshOf(thin).vertices.Length);
-        // Rings of three around the four samples, at the radius.
+        // Rings of three around the four samples, at the radius, the last at the spline's end; the
+        // collider has the tube from its first rebuild.
         Assert.Equal(12, MeshOf(tube).vertices.Length);
         Assert.Equal(0.5f, Vector3.Distance(MeshOf(tube).vertices[0], new Vector3(10f, 0f, 0f)), 4);
+        Assert.Equal(0.5f, Vector3.Distance(MeshOf(tube).vertices[11], new Vector3(13f, 0f, 3f)), 4);
+        Assert.Same(MeshOf(tube), tube.GetComponent<MeshCollider>().sharedMesh);
+        Assert.Same(MeshOf(square), square.GetComponent<MeshCollider>().sharedMesh);
         // The triangle's three edges swept through four sections, and its two caps.
         Assert.Equal(30, MeshOf(extrude).vertices.Length);
         Assert.Equal(60, MeshOf(extrude).triangles.Length);

@@ -21,6 +21,10 @@ public class WinTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("LevelComplete"));
 
         Until(() => win.buttons.activeSelf);
+        // The camera sweeps past the player while time is frozen.
+        Vector3 camera = Camera.main.transform.position;
+        Wait(0.5f);
+        Assert.True(Vector3.Distance(camera, Camera.main.transform.position) > 0.1f);
         Assert.Equal(5, GameObject.Find("Shutter").GetComponent<Animator>().triggers.Count(t => t == "Snap"));
         string[] stats = { win.cassettesCollected.text, win.enemiesEliminated.text, win.maxCombo.text, win.golden.text, win.timeLeft.text, win.totalTime.text, win.rank.text };
         Assert.Equal(new[] { "5", "0", "0", "4/4", GameManager.instance.timeLeft.ToString("00.00"), ui.totalTime.ToString("00.00"), "SSS" }, stats);

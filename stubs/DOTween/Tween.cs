@@ -14,6 +14,7 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal bool started;
         internal bool complete;
+        internal bool independentUpdate;
 
         // True when the tween's target object has been destroyed (tweens without a target never are).
         internal virtual bool TargetDestroyed
@@ -206,6 +207,13 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
             t.ease = ease;
+            return t;
+        }
+
+        // True: the tween runs on unscaled time, so it plays while Time.timeScale is 0.
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        {
+            t.independentUpdate = isIndependentUpdate;
             return t;
         }
 

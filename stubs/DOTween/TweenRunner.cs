@@ -1,4 +1,4 @@
-// Replaces DOTween's hidden updater: a "[DOTween]" object kept across scenes that advances live tweens on unscaled time.
+// Replaces DOTween's hidden updater: a "[DOTween]" object kept across scenes that advances live tweens on scaled time, or on unscaled time where SetUpdate(true) asks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,9 +31,9 @@ namespace DG.Tweening
 
         void LateUpdate()
         {
-            float dt = Time.unscaledDeltaTime;
             foreach (Tween t in tweens.ToArray())
             {
+                float dt = t.independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime;
                 if (!t.TargetDestroyed)
                 {
                     try

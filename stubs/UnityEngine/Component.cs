@@ -102,7 +102,21 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, null));
+            Coroutine coroutine = StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, null));
+            coroutine.methodName = methodName;
+            return coroutine;
+        }
+
+        /// <summary>Stops every coroutine of this behaviour that was started by this method name.</summary>
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in coroutines.ToArray())
+            {
+                if (c.methodName == methodName)
+                {
+                    c.Stop();
+                }
+            }
         }
 
         /// <summary>
@@ -161,6 +175,7 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
+        internal string methodName;
         internal bool done;
         object waitingOn;
         float resumeAt;
