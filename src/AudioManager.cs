@@ -274,7 +274,7 @@ public class AudioManager : Singleton<AudioManager>
         audioSource.clip = RandomClip(recordScratches);
         audioSource.Play();
 
-        yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(recordScratches[0].length));
+        yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(audioSource.clip.length));
 
         currentTrack--;
 

@@ -178,8 +178,9 @@ public class BigBadRobot : MonoBehaviour
         else if(stopPos.position.z - transform.position.z <= 50) //Stop all attacks when near the stop point
         {
             // This runs every frame inside the 50-unit band, so any coroutine a stage starts there
-            // is stopped on the next frame.
+            // is stopped on the next frame. The arms stop with the pump.
             StopAllCoroutines();
+            handMovement = null;
         }
         else if (transform.position.z <= stopPos.position.z && triggered) //Make the boss float down smoothly as the player approaches
         {
@@ -354,8 +355,9 @@ public class BigBadRobot : MonoBehaviour
             transformParticle.Stop();
 
             // Stops the attack loops, so a laserTarget left mid-cycle is despawned here rather
-            // than by ShootLaser.
+            // than by ShootLaser. The arms stop with the pump.
             StopAllCoroutines();
+            handMovement = null;
 
             if(laserTarget != null)
             {

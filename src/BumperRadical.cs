@@ -9,10 +9,12 @@ public class BumperRadical : UIScreen
     public AudioManager audioMangager;
     public Image image;
     public Text text;
+    bool fading;
 
     public override void OnPush()
     {
         base.OnPush();
+        fading = false;
 
         // From makes both fade in from transparent to their set alpha.
         image.DOFade(0, 1).From();
@@ -35,10 +37,10 @@ public class BumperRadical : UIScreen
     {
         base.Update();
 
-        // Every press starts another fade coroutine, so repeated presses push the main menu more
-        // than once.
-        if (Input.GetButtonDown("Jump"))
+        // Only the first press fades, so the main menu is pushed once.
+        if (Input.GetButtonDown("Jump") && !fading)
         {
+            fading = true;
             StartCoroutine(FadeToBlack());
         }
     }

@@ -5,6 +5,7 @@ public class Cassette : MonoBehaviour {
     public int randomCallout = 15;
     public float rotSpeed = 2f;
     public float confidence = 5f;
+    bool collected;
 
 	// Use this for initialization
 	void Start () {
@@ -21,9 +22,10 @@ public class Cassette : MonoBehaviour {
     void OnTriggerStay(Collider other)
     {
         // Only the Player tag collects it, giving a callout, confidence, a feed entry and a
-        // Cassettes tally.
-        if (other.tag == "Player")
+        // Cassettes tally, once: the Destroy below takes effect at the end of the frame.
+        if (other.tag == "Player" && !collected)
         {
+            collected = true;
             Singleton<AudioManager>.instance.PlayOneShotVO(Singleton<AudioManager>.instance.callouts, transform.position, Quaternion.identity, randomCallout);
             Singleton<AudioManager>.instance.PlayOneShot2D(Singleton<AudioManager>.instance.cassettePickup, transform.position, Quaternion.identity);
             Singleton<GameManager>.instance.IncreaseConfidence(confidence);

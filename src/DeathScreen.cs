@@ -46,8 +46,9 @@ public class DeathScreen : UIScreen
     }
 
 
-    void Update()
+    protected override void Update()
     {
+        base.Update();
         //if user hits the jump button, and it hasnt been triggered (and theres only one trigger) then start fade
         if (Input.GetButtonDown("Jump") && triggered)
         {

@@ -10,8 +10,8 @@ public class EnemyExplosion : PoolObject
 
 	void FixedUpdate()
 	{
-        // Unscaled time. FixedUpdate does not run while timeScale is 0, so the timer stalls then.
-        timeTravelled += UnityEngine.Time.unscaledDeltaTime;
+        // The physics step. FixedUpdate does not run while timeScale is 0, so the timer stalls then.
+        timeTravelled += UnityEngine.Time.deltaTime;
 		if(timeTravelled >= timeToExplode)
 		{
             PoolManager.instance.DeSpawn(this);

@@ -10,9 +10,9 @@ public class Explosion : PoolObject
 
 	void FixedUpdate()
 	{
-        // Counts unscaledDeltaTime toward timeToExplode. FixedUpdate does not run at timeScale 0,
+        // Counts the physics step toward timeToExplode. FixedUpdate does not run at timeScale 0,
         // so the timer stalls while paused.
-        timeTravelled += UnityEngine.Time.unscaledDeltaTime;
+        timeTravelled += UnityEngine.Time.deltaTime;
 		if(timeTravelled >= timeToExplode)
 		{
             PoolManager.instance.DeSpawn(this);

@@ -3,6 +3,7 @@ using UnityEngine;
 public class GoldenRoller : MonoBehaviour {
 
     public Transform golden;
+    bool collected;
 	// Use this for initialization
 	void Start () {
 	
@@ -15,8 +16,10 @@ public class GoldenRoller : MonoBehaviour {
     }
     void OnTriggerStay(Collider other)
     {
-        if (other.tag == "Player")
+        // Once only: the Destroy below takes effect at the end of the frame.
+        if (other.tag == "Player" && !collected)
         {
+            collected = true;
             Singleton<UIManager>.instance.SpawnGoldFeed();
             Singleton<GameManager>.instance.IncreaseConfidence(125);
             // Fills the boost bar outright, unlike kills, which add 10.

@@ -8,9 +8,9 @@ public class LaserExplosion : PoolObject
 
 	void FixedUpdate()
 	{
-        // Unscaled time toward a 3 second default. The timer stalls at timeScale 0 because
+        // The physics step toward a 3 second default. The timer stalls at timeScale 0 because
         // FixedUpdate stops.
-        timeTravelled += Time.unscaledDeltaTime;
+        timeTravelled += Time.deltaTime;
 		if(timeTravelled >= timeToExplode)
 		{
             PoolManager.instance.DeSpawn(this);

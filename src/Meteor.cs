@@ -81,6 +81,7 @@ public class Meteor : PoolObject
         if (meteorTarget != null) 
         {
             meteorTarget.Despawn ();
+            meteorTarget = null;
         }
 
         // Only field meteors leave a smoke cloud.

@@ -85,8 +85,8 @@ public class Player : MonoBehaviour {
 	void LateUpdate(){
 		timer += Time.deltaTime;
 
-		// GetButton fires on every frame the button is held, not just once.
-		if(Input.GetButton("Reset") && Singleton<GameManager>.instance.allowedToControl){
+		// GetButtonDown fires once a press, however long the button is held.
+		if(Input.GetButtonDown("Reset") && Singleton<GameManager>.instance.allowedToControl){
 			if(Singleton<GameManager>.instance.prototype){
 				Application.LoadLevel(0);
 				

@@ -722,7 +722,7 @@ public class PlayerMovement : MonoBehaviour
 			overHeat = true;
 		}
 
-		if (!Screens.instance.mechMode || !zord || !Screens.instance.morinMode)
+		if (!Screens.instance.mechMode && !zord && !Screens.instance.morinMode)
 		{
 			boomboxMesh.SetBlendShapeWeight(0, blendShapeVal);
 		}

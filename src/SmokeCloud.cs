@@ -18,7 +18,7 @@ public class SmokeCloud : PoolObject
 
     void FixedUpdate()
     {
-        timeTravelled += Time.unscaledDeltaTime;
+        timeTravelled += Time.deltaTime;
         if (timeTravelled >= timeToExplode)
         {
             PoolManager.instance.DeSpawn(this);

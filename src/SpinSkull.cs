@@ -12,7 +12,6 @@ public class SpinSkull : MonoBehaviour
 
     void OnDisable()
     {
-        // An all-zero quaternion is not a valid rotation.
-        transform.rotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        transform.rotation = Quaternion.identity;
     }
 }

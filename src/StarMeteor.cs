@@ -73,6 +73,7 @@ public class StarMeteor : PoolObject
         if (meteorTarget != null)
         {
             meteorTarget.Despawn();
+            meteorTarget = null;
         }
         PoolManager.instance.DeSpawn(this);
 	}

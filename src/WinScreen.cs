@@ -454,6 +454,7 @@ public class WinScreen : UIScreen
         else if (Screens.instance.starMode)
         {
             GameManager.instance.player.GetComponentInChildren<PlayerMovement>().animatorStar.updateMode = AnimatorUpdateMode.UnscaledTime;
+            GameManager.instance.player.GetComponentInChildren<PlayerMovement>().animatorStar.SetTrigger("Dance");
         }
         else
         {
