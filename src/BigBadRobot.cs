@@ -412,7 +412,7 @@ public class BigBadRobot : MonoBehaviour
         PoolManager.instance.Spawn<BigAssExplosion>().Init(transform.position, Quaternion.identity);
         bossMesh.enabled = false;
 
-        GameObject shattered = Instantiate(shatteredRobot, transform.position, Quaternion.identity) as GameObject;
+        GameObject shattered = Instantiate(shatteredRobot, transform.position, Quaternion.identity);
         foreach (Transform child in shattered.transform) //Make the robot explode 
         {
             // A child sitting exactly at the boss position would give a zero distance and a NaN

@@ -209,7 +209,7 @@ public class GameManager : Singleton<GameManager>
                 {
                     // Colour drains as stages rise: saturation 1, 0.5, 0.33, 0.25, and 0 at
                     // stage5.
-                    mainCam.GetComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>().saturation = (1f / (float)multiplier);
+                    mainCam.GetComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>().saturation = (1f / multiplier);
                 }
             }
             else

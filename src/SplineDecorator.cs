@@ -25,7 +25,7 @@ public class SplineDecorator : MonoBehaviour
 		{
 			for (int i = 0; i < items.Length; i++)
 			{
-				Transform item = Instantiate(items[i]) as Transform;
+				Transform item = Instantiate(items[i]);
 				Vector3 position = spline.GetPoint(prefabIndex * stepSize);
 				// Set before parenting, while local equals world, so the spline's world point
 				// holds.

@@ -98,8 +98,8 @@ public class SplineMesh : MonoBehaviour
 			vertices[p * 2] = this.midPoint1 - theSide * width;
 			vertices[p * 2 + 1] = this.midPoint1 + theSide * width;
 
-			uv[p * 2] = new Vector2(0, (float)currT);
-			uv[p * 2 + 1] = new Vector2(1, (float)currT);
+			uv[p * 2] = new Vector2(0, currT);
+			uv[p * 2 + 1] = new Vector2(1, currT);
 
 			if (p != 0)
 			{

@@ -220,43 +220,43 @@ public class UIManager : Singleton<UIManager>
     //SpawnPopUps
     public void SpawnConFeed()
     {
-        GameObject popUp = Instantiate(conPosPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation) as GameObject;
+        GameObject popUp = Instantiate(conPosPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation);
         popUp.transform.SetParent(popup.gameObject.transform);
     }
 
     public void SpawnConNegFeed()
     {
-        GameObject popUp = Instantiate(conNegPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation) as GameObject;
+        GameObject popUp = Instantiate(conNegPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation);
         popUp.transform.SetParent(popup.gameObject.transform);
     }
 
     public void SpawnSpeedFeed()
     {
-        GameObject popUp = Instantiate(speedPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation) as GameObject;
+        GameObject popUp = Instantiate(speedPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation);
         popUp.transform.SetParent(popup.gameObject.transform);
     }
 
     public void SpawnSlowFeed()
     {
-        GameObject popUp = Instantiate(slowPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation) as GameObject;
+        GameObject popUp = Instantiate(slowPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation);
         popUp.transform.SetParent(popup.gameObject.transform);
     }
     
     public void SpawnGoldFeed()
     {
-        GameObject popUp = Instantiate(goldPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation) as GameObject;
+        GameObject popUp = Instantiate(goldPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation);
         popUp.transform.SetParent(popup.gameObject.transform);
     }
 
     public void SpawnShadowFeed()
     {
-        GameObject popUp = Instantiate(shadowPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation) as GameObject;
+        GameObject popUp = Instantiate(shadowPopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation);
         popUp.transform.SetParent(popup.gameObject.transform);
     }
     
     public void SpawnWarpZoneFeed()
     {
-        GameObject popUp = Instantiate(warpZonePopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation) as GameObject;
+        GameObject popUp = Instantiate(warpZonePopup, popup.gameObject.transform.position, popup.gameObject.transform.rotation);
         popUp.transform.SetParent(popup.gameObject.transform);
     }
 

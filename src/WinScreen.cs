@@ -91,7 +91,7 @@ public class WinScreen : UIScreen
             // currentLevel already points one past the level just finished, so the finished level
             // is posted as "level" + (currentLevel - 1). The time is in whole milliseconds and
             // truncated: 83.4567 s becomes 83456.
-            new LogEventRequest_postTime().Set_time(scoreTime).Set_level("level" + ((int)currentLevel - 1).ToString()).Send((response) => {
+            new LogEventRequest_postTime().Set_time(scoreTime).Set_level("level" + (currentLevel - 1).ToString()).Send((response) => {
                 if (response.HasErrors)
                 {
                     Debug.Log("Failed to updated score");
