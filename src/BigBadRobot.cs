@@ -426,10 +426,9 @@ public class BigBadRobot : MonoBehaviour
             yield return null;
         }
 
-        Vector3 spawnPos = transform.position;
         // bossEnd runs the stage-win timer, since this object is destroyed on the next line and
         // its coroutines stop with it.
-        bossEnd.Init(spawnPos);
+        bossEnd.Init(transform.position);
         Destroy(gameObject);
     }
 
@@ -574,8 +573,7 @@ public class BigBadRobot : MonoBehaviour
             yield return new WaitForSeconds(1);
             foreach(Transform t in eyes)
             {
-                Laser l = PoolManager.instance.Spawn<Laser>();
-                l.Init(t.transform, laserTarget.transform);
+                PoolManager.instance.Spawn<Laser>().Init(t.transform, laserTarget.transform);
             }
 
             Singleton<AudioManager>.instance.PlayOneShot2D(Singleton<AudioManager>.instance.laserSound, transform.position, Quaternion.identity);

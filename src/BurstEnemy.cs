@@ -17,8 +17,7 @@ public class BurstEnemy : Enemy
                 // Range is checked only before a burst, so a started burst always finishes even if
                 // the player leaves.
                 while (burstShots < amountOfBurstShots){
-                    Projectile bullet = PoolManager.instance.Spawn<Projectile>();
-                    bullet.Init(launcher.transform.position,transform.rotation);
+                    PoolManager.instance.Spawn<Projectile>().Init(launcher.transform.position,transform.rotation);
                     Singleton<AudioManager>.instance.PlayOneShot3D(Singleton<AudioManager>.instance.enemyShot, transform.position, transform.rotation);
                     // Also waits after the last shot: 5 shots at 5 s take 25 s before the fireRate
                     // wait.

@@ -15,8 +15,7 @@ public class DestructibleGlass : MonoBehaviour {
 
             Singleton<AudioManager>.instance.PlayOneShot3D(Singleton<AudioManager>.instance.glassShatter, transform.position, transform.rotation);
 
-            BrokenGlass br = PoolManager.instance.Spawn<BrokenGlass>();
-            br.Init(transform.position, Quaternion.identity, gameObject.transform.localScale);
+            PoolManager.instance.Spawn<BrokenGlass>().Init(transform.position, Quaternion.identity, gameObject.transform.localScale);
         }
     }
 }

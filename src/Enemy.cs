@@ -114,8 +114,7 @@ public class Enemy : MonoBehaviour {
         }
 
         // Explosion
-        LaserExplosion le = PoolManager.instance.Spawn<LaserExplosion>();
-        le.Init (transform.position, Singleton<GameManager>.instance.player.transform.rotation);
+        PoolManager.instance.Spawn<LaserExplosion>().Init(transform.position, Singleton<GameManager>.instance.player.transform.rotation);
 		GetComponent<Rigidbody> ().AddForce (dir* forceForwardOnDeath, ForceMode.Impulse);
         // Destroy enemy
         Invoke("DestroyIt", deathTime);
@@ -130,13 +129,11 @@ public class Enemy : MonoBehaviour {
         // Explosion
         if (Singleton<Screens>.instance.michealBay)
         {
-            PlanetExplode pe = PoolManager.instance.Spawn<PlanetExplode>();
-            pe.Init(transform.position, Quaternion.identity);
+            PoolManager.instance.Spawn<PlanetExplode>().Init(transform.position, Quaternion.identity);
         }
         else
         {
-            EnemyExplosion ee = PoolManager.instance.Spawn<EnemyExplosion>();
-            ee.Init(transform.position, Singleton<GameManager>.instance.player.transform.rotation);
+            PoolManager.instance.Spawn<EnemyExplosion>().Init(transform.position, Singleton<GameManager>.instance.player.transform.rotation);
         }
 
         GetComponent<Rigidbody>().AddForce(dir * forceForwardOnDeath, ForceMode.Impulse);
@@ -163,13 +160,11 @@ public class Enemy : MonoBehaviour {
         }
         if (Singleton<Screens>.instance.michealBay)
         {
-            PlanetExplode pe = PoolManager.instance.Spawn<PlanetExplode>();
-            pe.Init(transform.position, Quaternion.identity);
+            PoolManager.instance.Spawn<PlanetExplode>().Init(transform.position, Quaternion.identity);
         }
         else
         {
-            Sparks se = PoolManager.instance.Spawn<Sparks>();
-            se.Init(transform.position, Singleton<GameManager>.instance.player.transform.rotation);
+            PoolManager.instance.Spawn<Sparks>().Init(transform.position, Singleton<GameManager>.instance.player.transform.rotation);
         }
 
         // Horizontal force to enemy on kill
@@ -265,13 +260,11 @@ public class Enemy : MonoBehaviour {
         // enemies in the scene.
         if (Singleton<Screens>.instance.michealBay)
         {
-            PlanetExplode pe = PoolManager.instance.Spawn<PlanetExplode>();
-            pe.Init(transform.position, Quaternion.identity);
+            PoolManager.instance.Spawn<PlanetExplode>().Init(transform.position, Quaternion.identity);
         }
         else
         {
-            LaserExplosion le = PoolManager.instance.Spawn<LaserExplosion>();
-            le.Init(transform.position, Quaternion.identity);
+            PoolManager.instance.Spawn<LaserExplosion>().Init(transform.position, Quaternion.identity);
         }
 
         // Hides the star text again before the object goes.

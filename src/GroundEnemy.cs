@@ -22,8 +22,7 @@ public class GroundEnemy : Enemy {
 		while (true) {
 			yield return new WaitForSeconds (fireRate);
 			if (LookForPlayerRange()) {
-				Lightning go = PoolManager.instance.Spawn<Lightning> ();
-				go.Init (launcher.transform.position, transform.rotation);
+				PoolManager.instance.Spawn<Lightning>().Init(launcher.transform.position, transform.rotation);
                 Singleton<AudioManager>.instance.PlayOneShot3D(Singleton<AudioManager>.instance.enemyShot, transform.position, transform.rotation);
             }
 		}

@@ -33,8 +33,7 @@ public class MeteorManager : MonoBehaviour
 			// and z stays at the player's z.
 			meteorPos.x += Random.Range(-spanDistance, spanDistance);
 
-			Meteor go = PoolManager.instance.Spawn<Meteor>();
-			go.Init(meteorPos, player.rotation, "ByPlayer");
+			PoolManager.instance.Spawn<Meteor>().Init(meteorPos, player.rotation, "ByPlayer");
 		}
 	}
 
@@ -51,8 +50,7 @@ public class MeteorManager : MonoBehaviour
 			meteorPos.x += Random.Range(0f, fieldXDistance);
 			meteorPos.z += Random.Range(0f, fieldZDistance);
 
-			Meteor go = PoolManager.instance.Spawn<Meteor>();
-			go.Init(meteorPos, player.rotation, "ByField");
+			PoolManager.instance.Spawn<Meteor>().Init(meteorPos, player.rotation, "ByField");
 		}
 	}
 

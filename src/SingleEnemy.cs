@@ -19,8 +19,7 @@ public class SingleEnemy : Enemy {
 	private IEnumerator OnSingleShot(){
 		while (true) {
 			if (LookForPlayerRange()) {
-				Projectile go = PoolManager.instance.Spawn<Projectile> ();
-				go.Init (launcher.transform.position, transform.rotation);
+				PoolManager.instance.Spawn<Projectile>().Init(launcher.transform.position, transform.rotation);
                 Singleton<AudioManager>.instance.PlayOneShot3D(Singleton<AudioManager>.instance.enemyShot, transform.position, transform.rotation);
             }
 			yield return new WaitForSeconds (fireRate);

@@ -17,8 +17,7 @@ public class SpreadEnemy : Enemy {
 	private IEnumerator OnSpreadShot(){
 		while (true) {
 			if (LookForPlayerRange()) {
-				SpreadShot go = PoolManager.instance.Spawn<SpreadShot> ();
-				go.Init (launcher.transform.position, transform.rotation);
+				PoolManager.instance.Spawn<SpreadShot>().Init(launcher.transform.position, transform.rotation);
                 Singleton<AudioManager>.instance.PlayOneShot3D(Singleton<AudioManager>.instance.enemyShot, transform.position, transform.rotation);
             }
 			yield return new WaitForSeconds (fireRate);
