@@ -366,7 +366,7 @@ public class AudioManager : Singleton<AudioManager>
     {
         // The upper bound is exclusive, so every index can come up. An empty array gives index 0
         // and throws.
-        int randomClip = Random.Range(0, clips.Length);
-        return clips[randomClip];
+        int index = Random.Range(0, clips.Length);
+        return clips[index];
     }
 }

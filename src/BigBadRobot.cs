@@ -563,11 +563,11 @@ public class BigBadRobot : MonoBehaviour
             // The field is overwritten each cycle; SetStage6 and Winner despawn whichever target
             // is current.
             laserTarget = PoolManager.instance.Spawn<LaserTarget>();
-            Vector3 posi = Singleton<GameManager>.instance.player.transform.position;
+            Vector3 targetPos = Singleton<GameManager>.instance.player.transform.position;
             // Aims within ±spanDistance of the player in x, 0.8 units above the player.
-            posi.x = posi.x + Random.Range(-spanDistance, spanDistance);
-            posi.y = posi.y + 0.8f;
-            laserTarget.Init(posi, Quaternion.Euler(90, 180, 0));
+            targetPos.x = targetPos.x + Random.Range(-spanDistance, spanDistance);
+            targetPos.y = targetPos.y + 0.8f;
+            laserTarget.Init(targetPos, Quaternion.Euler(90, 180, 0));
             
             // The 1 s gap is the warning before the beams fire.
             yield return new WaitForSeconds(1);

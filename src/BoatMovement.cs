@@ -9,7 +9,7 @@ public class BoatMovement : MonoBehaviour {
     public Vector3 rotate;
     Vector3 position;
     public Vector3 range = new Vector3(1f, 1f, 1f);
-    string platform;
+    string direction;
     // Use this for initialization
     void Start ()
     {
@@ -25,7 +25,7 @@ public class BoatMovement : MonoBehaviour {
 
         // rotate.x is unused. The y turn always goes the same way, while z flips sign each phase,
         // so the roll sways.
-        switch (platform)
+        switch (direction)
         {
            case "left":
                 transform.Rotate(0, rotate.y, rotate.z);
@@ -40,13 +40,13 @@ public class BoatMovement : MonoBehaviour {
     IEnumerator RockAround()
     {
         // Phases run right for 0.1 s, then left and right alternate every 0.2 s.
-        platform = "right";
+        direction = "right";
         yield return new WaitForSeconds(.1f);
         while (true)
         {
-            platform = "left";
+            direction = "left";
             yield return new WaitForSeconds(.2f);
-            platform = "right";
+            direction = "right";
             yield return new WaitForSeconds(.2f);
             
         }

@@ -15,9 +15,9 @@ public class CameraScript : MonoBehaviour
 	public Vector3 cameraPos;
     public float cameraYClamp = -4f;
     float camTargetPos;
-    float camXTargetPos;
-    float camXDistance;
     float camZTargetPos;
+    float camXDistance;
+    float camXTargetPos;
     float cameraY;
     internal bool ragDoll = false;
     private Vector3 originPosition;
@@ -122,25 +122,24 @@ public class CameraScript : MonoBehaviour
         cameraPos = target.position;
         if (player.boost)
         {
-            // camXTargetPos is the distance behind the target and is subtracted from z. Boost
+            // camZTargetPos is the distance behind the target and is subtracted from z. Boost
             // eases toward 3×camDist, impact toward 7, otherwise 2×camDist.
-            camXTargetPos = Mathf.Lerp(camXTargetPos, (Singleton<GameManager>.instance.camDist * 3), Time.deltaTime);
+            camZTargetPos = Mathf.Lerp(camZTargetPos, (Singleton<GameManager>.instance.camDist * 3), Time.deltaTime);
         }
         else
         {
             if (impactBool)
             {
-                camXTargetPos = Mathf.Lerp(camXTargetPos, 7, Time.deltaTime);
+                camZTargetPos = Mathf.Lerp(camZTargetPos, 7, Time.deltaTime);
             }
             else
             {
-                camXTargetPos = Mathf.Lerp(camXTargetPos, (Singleton<GameManager>.instance.camDist * 2), Time.deltaTime);
+                camZTargetPos = Mathf.Lerp(camZTargetPos, (Singleton<GameManager>.instance.camDist * 2), Time.deltaTime);
             }
         }
-        // The names are crossed: camZTargetPos offsets x and camXTargetPos offsets z.
-        camZTargetPos = Mathf.Lerp(camZTargetPos, player.sidewaysMovement, Time.deltaTime * 4);
-        cameraPos.x -= camZTargetPos;
-        cameraPos.z -= camXTargetPos;
+        camXTargetPos = Mathf.Lerp(camXTargetPos, player.sidewaysMovement, Time.deltaTime * 4);
+        cameraPos.x -= camXTargetPos;
+        cameraPos.z -= camZTargetPos;
 
         if (player.groundPounding)
         {

@@ -29,9 +29,9 @@ public class Enemy : MonoBehaviour {
     public Text exclaim;
     public bool isText;
     /// <summary>
-    /// Symbols picked at random by Name to build the exclaim text.
+    /// Symbols picked at random by BuildExclaim to build the exclaim text.
     /// </summary>
-    internal string[] ch = { "!", "@", "#", "$", "%", "&", "*" };
+    internal string[] symbols = { "!", "@", "#", "$", "%", "&", "*" };
 
 	#endregion
 
@@ -43,9 +43,9 @@ public class Enemy : MonoBehaviour {
             starText.SetActive(false);
         }
         currentHealth = maxHealth;
-        // Name has no wait before its only yield, so the symbols are appended during Awake. The
-        // text stays hidden until Death shows it.
-        StartCoroutine(Name());
+        // BuildExclaim has no wait before its only yield, so the symbols are appended during Awake.
+        // The text stays hidden until Death shows it.
+        StartCoroutine(BuildExclaim());
         exclaim.gameObject.SetActive(false);
     }
     #endregion
@@ -276,13 +276,13 @@ public class Enemy : MonoBehaviour {
         Destroy (gameObject);
 	}
 
-    IEnumerator Name()
+    IEnumerator BuildExclaim()
     {
         // Random.Range with ints excludes the max, so 3 to 5 symbols are added.
         var numLetters = Random.Range(3, 6);
         while (numLetters > 0)
         {
-            exclaim.text = exclaim.text + ch[Random.Range(0, ch.Length)];
+            exclaim.text = exclaim.text + symbols[Random.Range(0, symbols.Length)];
             numLetters -= 1;
         }
         yield return null;

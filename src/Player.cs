@@ -152,13 +152,13 @@ public class Player : MonoBehaviour {
 			box.GetComponent<Rigidbody>().mass = 2;
 			box.enabled = true;
 		}
-		foreach(CapsuleCollider box in GetComponentsInChildren<CapsuleCollider>()){
+		foreach(CapsuleCollider capsule in GetComponentsInChildren<CapsuleCollider>()){
 			// Skips the player's own capsule so only limb colliders go ragdoll.
-			if(box.GetComponent<Player>() == null){
-				box.GetComponent<Rigidbody>().drag = .53f;
-				box.GetComponent<Rigidbody>().angularDrag = .53f;
-				box.GetComponent<Rigidbody>().mass = 2;
-				box.enabled = true;
+			if(capsule.GetComponent<Player>() == null){
+				capsule.GetComponent<Rigidbody>().drag = .53f;
+				capsule.GetComponent<Rigidbody>().angularDrag = .53f;
+				capsule.GetComponent<Rigidbody>().mass = 2;
+				capsule.enabled = true;
 			}
 		}
 

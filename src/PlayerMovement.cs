@@ -904,8 +904,7 @@ public class PlayerMovement : MonoBehaviour
 
 		particleBool = true;
 
-		// The vibration is reset after a short wait that reuses isGroundedRayLength, 0.3 s.
-		yield return new WaitForSeconds(isGroundedRayLength);
+		yield return new WaitForSeconds(0.3f);
 		PlayerVibration.instance.Reset();
 	}
 

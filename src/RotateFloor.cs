@@ -16,9 +16,9 @@ public class RotateFloor : MonoBehaviour {
         RaycastHit forward;
         RaycastHit backward;
 
-        Vector3 newRotation = transform.position;
-        Physics.Raycast(newRotation + offset * transform.forward, -Vector3.up, out forward, 1.5f);
-        Physics.Raycast(newRotation - offset * transform.forward, -Vector3.up, out backward, 1.5f);
+        Vector3 position = transform.position;
+        Physics.Raycast(position + offset * transform.forward, -Vector3.up, out forward, 1.5f);
+        Physics.Raycast(position - offset * transform.forward, -Vector3.up, out backward, 1.5f);
         // Points forward along the slope between the two ground hits; a missed ray leaves its
         // point at zero and skews the direction.
         transform.forward = Vector3.Lerp(transform.forward, forward.point - backward.point, Time.deltaTime);

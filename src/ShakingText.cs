@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class ShakingText : MonoBehaviour {
 
-	private string platform;
+	private string direction;
 	private float rotate = 0.1f;
 
 	private float timer;
@@ -26,7 +26,7 @@ public class ShakingText : MonoBehaviour {
 		// Decremented each frame but never read.
 		timer -= Time.deltaTime;
 
-		switch (platform)
+		switch (direction)
 		{
 		case "left":
 			this.gameObject.transform.Rotate(0,0,rotate);
@@ -46,13 +46,13 @@ public class ShakingText : MonoBehaviour {
 	private IEnumerator Shake()
 	{
 		// Starts with a half-length swing so the text oscillates around its starting angle.
-		platform = "right";
+		direction = "right";
 		yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.04f));
 		while (true)
 		{
-			platform = "left";
+			direction = "left";
 			yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.08f));
-			platform = "right";
+			direction = "right";
 			yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.08f));
 		}
 	}

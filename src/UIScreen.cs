@@ -50,9 +50,9 @@ public class UIScreen : MonoBehaviour
 
         if (current != last)
         {
-            PoolObject hovarButton;
+            PoolObject hoverSound;
 
-            hovarButton = AudioManager.instance.PlayOneShot2DPool(AudioManager.instance.recordScratches, Vector3.zero, Quaternion.identity);
+            hoverSound = AudioManager.instance.PlayOneShot2DPool(AudioManager.instance.recordScratches, Vector3.zero, Quaternion.identity);
 
             if (last != null)
             {
@@ -72,11 +72,11 @@ public class UIScreen : MonoBehaviour
             // otherwise the pooled source keeps its pitch.
             if (Input.GetAxis("Vertical") > 0.5f || Input.GetAxis("Horizontal") > 0.5f)
             {
-                hovarButton.GetComponent<AudioSource>().pitch = 1.2f;
+                hoverSound.GetComponent<AudioSource>().pitch = 1.2f;
             }
             else if (Input.GetAxis("Vertical") < -0.5f || Input.GetAxis("Horizontal") < -0.5f)
             {
-                hovarButton.GetComponent<AudioSource>().pitch = 0.8f;
+                hoverSound.GetComponent<AudioSource>().pitch = 0.8f;
             }
         }
     }
