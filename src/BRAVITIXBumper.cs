@@ -30,7 +30,7 @@ public class BRAVITIXBumper : MonoBehaviour {
 
 	IEnumerator FadeToBlack()
 	{
-		DG.Tweening.ShortcutExtensions46.DOFade(bumper, 0f, 2f);
+		bumper.DOFade(0f, 2f);
 		// Waits on real time to match the 2-second DOFade duration, so the scene changes once the
 		// image is fully faded.
 		yield return StartCoroutine (CoroutineUtil.WaitForRealSeconds (2f));

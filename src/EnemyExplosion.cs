@@ -11,7 +11,7 @@ public class EnemyExplosion : PoolObject
 	void FixedUpdate()
 	{
         // The physics step. FixedUpdate does not run while timeScale is 0, so the timer stalls then.
-        timeTravelled += UnityEngine.Time.deltaTime;
+        timeTravelled += Time.deltaTime;
 		if(timeTravelled >= timeToExplode)
 		{
             PoolManager.instance.DeSpawn(this);

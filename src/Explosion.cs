@@ -12,7 +12,7 @@ public class Explosion : PoolObject
 	{
         // Counts the physics step toward timeToExplode. FixedUpdate does not run at timeScale 0,
         // so the timer stalls while paused.
-        timeTravelled += UnityEngine.Time.deltaTime;
+        timeTravelled += Time.deltaTime;
 		if(timeTravelled >= timeToExplode)
 		{
             PoolManager.instance.DeSpawn(this);

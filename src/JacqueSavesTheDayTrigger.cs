@@ -9,8 +9,8 @@ public class JacqueSavesTheDayTrigger : MonoBehaviour
         if (col.tag == "Player")
         {
             jacqueSavesTheDay.DieAGoodStar();
-            // Fills the boost bar to 1000, which is the 1f value scaled by 1000.
-            Singleton<UIManager>.instance.boostBar = 1f * 1000;
+            // Fills the boost bar to 1000.
+            Singleton<UIManager>.instance.boostBar = 1000f;
         }
     }
 }

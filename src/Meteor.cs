@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using Random = UnityEngine.Random;
 
 /// <summary>
@@ -58,9 +57,6 @@ public class Meteor : PoolObject
             break;
         }
     }
-
-    private static Dictionary<string, int> dk;
-    private static Dictionary<string, int> dl;
 
     void OnTriggerEnter(Collider coll)
     {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Attach this component to a Text, and it will shake continuously.
@@ -36,8 +35,6 @@ public class ShakingText : MonoBehaviour {
 			break;
 		}
 	}
-
-	private static Dictionary<string, int> en;
 
 	/// <summary>
 	/// Waits on real time so the shake keeps running while timeScale is zero during tutorial

@@ -10,8 +10,7 @@ public class Sparks : PoolObject
 
 	void FixedUpdate()
 	{
-		// Inside FixedUpdate, deltaTime is the fixed step, so this counts scaled game time, unlike
-		// the other effects.
+		// Inside FixedUpdate, deltaTime is the fixed step, so this counts scaled game time.
 		timeTravelled+= Time.deltaTime;
 		if(timeTravelled >= timeToExplode)
 		{

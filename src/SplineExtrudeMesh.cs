@@ -80,7 +80,7 @@ public class SplineExtrudeMesh : MonoBehaviour
 
 	void Update(){
 		// Rebuilds every Update, including in edit mode, while recalculate stays set.
-		if (this.recalculate && recalculate)
+		if (recalculate)
 		{
 			Debug.Log("Recalculating Mesh");
 			Init();
