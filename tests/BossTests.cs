@@ -4,7 +4,7 @@ using UnityEngine;
 using AsciiImageEffect;
 using Xunit;
 
-/// <summary>Jobs 17 to 19: the boss fight, the secrets and finale, the modes in play.</summary>
+/// <summary>The boss fight, the secrets and finale, the modes in play.</summary>
 public class BossTests : GameTest
 {
     static Transform Player
@@ -77,7 +77,7 @@ public class BossTests : GameTest
     }
 
     [Fact]
-    public void Job17_BossFight()
+    public void BossFight()
     {
         Play(3);
         BigBadRobot boss = BuildBoss(20f, 60f, 110f, 230f, 260f, 2280f);
@@ -191,7 +191,7 @@ public class BossTests : GameTest
     [Theory]
     [InlineData(false, true)]
     [InlineData(true, false)]
-    public void Job19_UnlocksKeptThroughABossLevelUnlessLeftForTheMenu(bool menu, bool kept)
+    public void UnlocksKeptThroughABossLevelUnlessLeftForTheMenu(bool menu, bool kept)
     {
         Modes("OnStarButton");
         Play(3);
@@ -213,7 +213,7 @@ public class BossTests : GameTest
     }
 
     [Fact]
-    public void Job18_WarpZoneSavesWarpZone1AndLoadsLevel5()
+    public void WarpZoneSavesWarpZone1AndLoadsLevel5()
     {
         Play(2);
         Build(() => Gate<WarpZone>(30f));
@@ -231,7 +231,7 @@ public class BossTests : GameTest
     }
 
     [Fact]
-    public void Job18_PresentationHackFlickersAsciiThenBsodSetsSpeedModeAndJumpLoadsLevel4()
+    public void PresentationHackFlickersAsciiThenBsodSetsSpeedModeAndJumpLoadsLevel4()
     {
         Play(1);
         GameObject bsod = null;
@@ -262,7 +262,7 @@ public class BossTests : GameTest
     }
 
     [Fact]
-    public void Job18_PlanetsExplodeAsThePlayerNearsAndTheCreditsSunWins()
+    public void PlanetsExplodeAsThePlayerNearsAndTheCreditsSunWins()
     {
         Play(4);
         MeshRenderer sun = null;
@@ -293,7 +293,7 @@ public class BossTests : GameTest
     [InlineData("OnRandomButton", "Random", "diana", "Random")]
     [InlineData("OnTinyTim", "Morin", "morin", "Diana")]
     [InlineData("On1899Button", "1899", "oldTimey", "Diana")]
-    public void Job19_ModesInPlayPickTheCharacterItsMaterialAndTheOrbitTarget(string button, string character, string material, string orbit)
+    public void ModesInPlayPickTheCharacterItsMaterialAndTheOrbitTarget(string button, string character, string material, string orbit)
     {
         Modes(button);
         Play(1);
@@ -318,7 +318,7 @@ public class BossTests : GameTest
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void Job19_MidasGildsWhatThePlayerTouches(bool midas)
+    public void MidasGildsWhatThePlayerTouches(bool midas)
     {
         Modes(midas ? "OnMidasButton" : "");
         Play(1);
@@ -330,7 +330,7 @@ public class BossTests : GameTest
     [InlineData("OnAsciButton", true, true)]
     [InlineData("OnTinyTim", false, true)]
     [InlineData("OnAsciButton,OnTinyTim", true, false)]
-    public void Job19_AsciiModeAndTheHackButtonInTinyTim(string buttons, bool atStart, bool afterHack)
+    public void AsciiModeAndTheHackButtonInTinyTim(string buttons, bool atStart, bool afterHack)
     {
         Modes(buttons);
         Play(1);
@@ -344,7 +344,7 @@ public class BossTests : GameTest
     [InlineData("", "Sparks", false)]
     [InlineData("OnMichealBay", "PlanetExplode", false)]
     [InlineData("OnTinyTim", "Sparks", true)]
-    public void Job19_KillsExplodeAndCallOutByModeAndTinyTimRanksSSX(string buttons, string explosion, bool tinyTim)
+    public void KillsExplodeAndCallOutByModeAndTinyTimRanksSSX(string buttons, string explosion, bool tinyTim)
     {
         Modes(buttons);
         Play(1);

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 11 to 14: enemies, hazards, death and retry, pause.</summary>
+/// <summary>Enemies, hazards, death and retry, pause.</summary>
 public class HazardTests : GameTest
 {
     static GameManager Game
@@ -99,7 +99,7 @@ public class HazardTests : GameTest
     }
 
     [Fact]
-    public void Job11_EnemiesShootTheRunnerAndBoostingKillsThem()
+    public void EnemiesShootTheRunnerAndBoostingKillsThem()
     {
         Play(1);
         Foe(300f);
@@ -129,7 +129,7 @@ public class HazardTests : GameTest
     [InlineData(typeof(SpreadEnemy), 60f, 3f, typeof(SpreadShot), 1)]
     [InlineData(typeof(BurstEnemy), 60f, 3f, typeof(Projectile), 3)]
     [InlineData(typeof(GroundEnemy), 60f, 0.3f, typeof(Lightning), 1)]
-    public void Job11_ShootersFireTheirShotsOnlyInRangeAndNotPast(Type kind, float ahead, float fireRate, Type shot, int shots)
+    public void ShootersFireTheirShotsOnlyInRangeAndNotPast(Type kind, float ahead, float fireRate, Type shot, int shots)
     {
         Play(1);
         Foe(ahead, kind, "Enemy", e =>
@@ -170,7 +170,7 @@ public class HazardTests : GameTest
     }
 
     [Fact]
-    public void Job11_RunningIntoAnEnemyUnboostedPushesItAsideAndSlowsTheRunner()
+    public void RunningIntoAnEnemyUnboostedPushesItAsideAndSlowsTheRunner()
     {
         Play(1);
         Enemy foe = Foe(20f, set: e => e.gameObject.AddComponent<EnemyMovement>().direction = EnemyMovement.MoveDirection.Horizontal);
@@ -188,7 +188,7 @@ public class HazardTests : GameTest
     }
 
     [Fact]
-    public void Job11_KillsInMichaelBayModeExplodePlanetsAndTextEnemiesLettersFly()
+    public void KillsInMichaelBayModeExplodePlanetsAndTextEnemiesLettersFly()
     {
         Play(1);
         Screens.instance.michealBay = true;
@@ -228,7 +228,7 @@ public class HazardTests : GameTest
     }
 
     [Fact]
-    public void Job12_HazardsMeteorShowerGlassAndTar()
+    public void HazardsMeteorShowerGlassAndTar()
     {
         Play(1);
         AudioManager audio = AudioManager.instance;
@@ -307,7 +307,7 @@ public class HazardTests : GameTest
     }
 
     [Fact]
-    public void Job13_DeathRagdollsThenTheDeathScreenAndJumpRestartsTheLevel()
+    public void DeathRagdollsThenTheDeathScreenAndJumpRestartsTheLevel()
     {
         Play(1);
         GameManager game = Game;
@@ -382,7 +382,7 @@ public class HazardTests : GameTest
     }
 
     [Fact]
-    public void Job14_PauseFreezesBackResumesAndMenuLeavesTheLevel()
+    public void PauseFreezesBackResumesAndMenuLeavesTheLevel()
     {
         Play(1);
         Press("Start");

@@ -50,7 +50,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job01_StartAndIntro()
+    public void StartAndIntro()
     {
         Application.LoadLevel(0);
         Frames(2);
@@ -78,7 +78,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job01_OlderSplashBRAVITIXBumperFadesOnJumpAndLoadsTheNextScene()
+    public void OlderSplashBRAVITIXBumperFadesOnJumpAndLoadsTheNextScene()
     {
         Engine.Reset();
         Image bumper = null;
@@ -99,7 +99,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job02_Radio()
+    public void RadioBannerAndTrackSwitch()
     {
         ToRadio();
         Wait(0.8f);
@@ -140,7 +140,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job03_MainMenu()
+    public void MainMenu()
     {
         ToMenu();
         foreach (string button in new[] { "OnCheatButton", "OnCreditsButton", "OnLeaderBoardButton" })
@@ -177,7 +177,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job04_ModesScreen()
+    public void ModesScreen()
     {
         ToMenu();
         Click("OnCheatButton");
@@ -266,7 +266,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job05_LeaderboardsFromTheMenu()
+    public void LeaderboardsFromTheMenu()
     {
         foreach (var post in new[] { ("Bo", 20000L, "level1"), ("Ana", 12345L, "level1"), ("Cy", 61500L, "level2") })
         {
@@ -289,7 +289,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job23_SavedProgressSurvivesARestart()
+    public void SavedProgressSurvivesARestart()
     {
         Play(1);
         Build(() => Scenes.Box("ShadowDiana", new Vector3(0f, 1f, 30f), new Vector3(6f, 4f, 2f), true).AddComponent<ShadowDiana>());

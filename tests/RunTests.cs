@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using State = GameManager.State;
 
-/// <summary>Jobs 6 to 10: the level start, running, boost and pound, confidence and clock, pickups.</summary>
+/// <summary>The level start, running, boost and pound, confidence and clock, pickups.</summary>
 public class RunTests : GameTest
 {
     static GameManager Game
@@ -95,7 +95,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void Job06_LevelStartAndTutorials()
+    public void LevelStartAndTutorials()
     {
         ToMenu();
         ScreenManager.instance.GetComponentInChildren<StarFade>(true).gameObject.SetActive(true);
@@ -151,7 +151,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void Job07_Running()
+    public void Running()
     {
         Play(1);
         Frames(5);
@@ -197,7 +197,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void Job08_BoostAndGroundPound()
+    public void BoostAndGroundPound()
     {
         Play(1);
         Input.SetAxis("Boost", -1f);
@@ -302,7 +302,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void Job09_ConfidenceAndClock()
+    public void ConfidenceAndClock()
     {
         Play(1);
         Runner.GetComponent<Player>().OnHit(30f);
@@ -390,7 +390,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void Job10_PickupsAndProgress()
+    public void PickupsAndProgress()
     {
         Play(1);
         Runner.GetComponent<Player>().OnHit(65f);
@@ -409,7 +409,7 @@ public class RunTests : GameTest
         Assert.Equal(1, Hud.endScore["Golden"]);
         Assert.False(progress.goldenRoller1Image.gameObject.activeSelf);
         Assert.True(progress.goldenRoller2Image.gameObject.activeSelf);
-        Assert.Equal(Runner.position.z / 600f, progress.slider.value, 2);
+        Assert.Equal(Runner.position.z / Scenes.LevelLength, progress.slider.value, 2);
 
         Vector3 ahead = Runner.position + new Vector3(0f, 0f, 10f);
         Build(() => Scenes.Box("ShadowDiana", ahead, Vector3.one, true).AddComponent<ShadowDiana>());

@@ -28,7 +28,7 @@ public class ToolTests : GameTest
     }
 
     [Fact]
-    public void Job20_Coop_SecondReticleShootsAnEnemyUntilTheGameScreenIsLeft()
+    public void Coop_SecondReticleShootsAnEnemyUntilTheGameScreenIsLeft()
     {
         ToMenu();
         Singleton<Screens>.instance.coopMode = true;
@@ -65,7 +65,7 @@ public class ToolTests : GameTest
     }
 
     [Fact]
-    public void Job21_SplineTools_CurvesDecoratorAndMeshes()
+    public void SplineTools_CurvesDecoratorAndMeshes()
     {
         ToMenu();
         BezierCurve curve = null;
@@ -213,7 +213,7 @@ public class ToolTests : GameTest
     }
 
     [Fact]
-    public void Job22_AmbientMotion()
+    public void AmbientMotion()
     {
         Play(1);
         Transform player = GameManager.instance.player.transform;

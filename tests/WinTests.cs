@@ -7,7 +7,7 @@ using Xunit;
 public class WinTests : GameTest
 {
     [Fact]
-    public void Job15_LevelWin()
+    public void LevelWin()
     {
         Play(1);
         Until(() => Top is WinScreen);
@@ -38,7 +38,7 @@ public class WinTests : GameTest
     }
 
     [Fact]
-    public void Job16_LevelLeaderboards()
+    public void LevelLeaderboards()
     {
         Seed(1, 12, 16000);
         Play(1);
