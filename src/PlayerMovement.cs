@@ -904,7 +904,8 @@ public class PlayerMovement : MonoBehaviour
 
 		particleBool = true;
 
-		yield return new WaitForSeconds(0.3f);
+		// The vibration is reset after a short wait that reuses isGroundedRayLength, 0.3 s.
+		yield return new WaitForSeconds(isGroundedRayLength);
 		PlayerVibration.instance.Reset();
 	}
 
